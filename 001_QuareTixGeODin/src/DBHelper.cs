@@ -1,0 +1,43 @@
+using Devart.Data.Universal;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Globalization;
+
+namespace QuareTix.GeODin
+{
+    public static class DBHelper
+    {
+
+
+        /// <summary>
+        /// Placeholders are positional: each parameter, in collection order, fills the leftmost
+        /// remaining '?'.
+        /// </summary>
+        public static string CommandToString(UniCommand command)
+        {
+            string retValue = command.CommandText;
+            foreach (UniParameter parameter in command.Parameters)
+            {
+                // Once no '?' is left, any further parameters are skipped.
+                if (retValue.Contains("?"))
+                {
+                    string replacementValue = string.Format(CultureInfo.InvariantCulture, "{0}", parameter.Value);
+
+                    if (String.IsNullOrEmpty(replacementValue))
+                        replacementValue = "null";
+
+                    // String values are quoted even when empty, so "" becomes '' rather than null.
+                    if (parameter.Value?.GetType() == typeof(string))
+                    {
+                        replacementValue = string.Format(CultureInfo.InvariantCulture, "'{0}'", parameter.Value ?? "null");
+                    }
+
+                    retValue = retValue.Remove(retValue.IndexOf('?')) + replacementValue + retValue.Substring(retValue.IndexOf('?') + 1);
+                }
+            }
+
+            return retValue;
+        }
+    }
+}

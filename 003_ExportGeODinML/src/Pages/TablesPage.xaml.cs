@@ -1,0 +1,77 @@
+using System;
+using System.Collections.ObjectModel;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Documents;
+using System.Windows.Navigation;
+using QuareTix.GeODin;
+using ExportGeODinML.Classes;
+
+namespace ExportGeODinML.Pages
+{
+	/// <summary>
+	/// Interaction logic for TablesPage.xaml
+	/// </summary>
+	public partial class TablesPage : PageTemplate
+	{
+		/// <summary>
+		/// The page instance is shared through ConfigurationModel, so this list lasts for the whole
+		/// session.
+		/// </summary>
+		public ObservableCollection<TableRow> TableRows { get; } = new ObservableCollection<TableRow>();
+		
+
+		public TablesPage()
+		{
+			InitializeComponent();
+		}
+
+		private void BackButton_Click(object sender, RoutedEventArgs e)
+		{
+			this.ParentControl.MainFrame.GoBack();
+		}
+
+		private void NextButton_Click(object sender, RoutedEventArgs e)
+		{
+			this.ParentControl.MainFrame.NavigationService.Navigate(ConfigurationModel.ExportPage);
+		}
+
+		private void Page_Loaded(object sender, RoutedEventArgs e)
+		{
+			try
+			{
+				this.SetLanguage(ConfigurationModel.CultureTag);
+
+				this.dataGrid.ItemsSource = this.TableRows;
+
+				// Rows are created only once, so the user's choices survive navigating back and
+				// forth.
+				if (this.TableRows.Count == 0)
+				{
+					// Rows appear in this order and all start selected. The DataType labels are
+					// fixed English text and do not follow CultureTag.
+					this.TableRows.Add(new TableRow { IsSelected = true, DataType = "Samples", TabType = TabType.tabSamples });
+					this.TableRows.Add(new TableRow { IsSelected = true, DataType = "Borehole", TabType = TabType.tabBoreholeData });
+					this.TableRows.Add(new TableRow { IsSelected = true, DataType = "Backfill", TabType = TabType.tabBackfilData });
+					this.TableRows.Add(new TableRow { IsSelected = true, DataType = "Flushing", TabType = TabType.tabFlushingData });
+					this.TableRows.Add(new TableRow { IsSelected = true, DataType = "Casing", TabType = TabType.tabOverpipeData });
+					this.TableRows.Add(new TableRow { IsSelected = true, DataType = "Layer description", TabType = TabType.tabLayerDescription });
+					this.TableRows.Add(new TableRow { IsSelected = true, DataType = "Well specials", TabType = TabType.tabWellSpecials });
+					this.TableRows.Add(new TableRow { IsSelected = true, DataType = "1:n tables", TabType = TabType.tabNTo1 });
+					this.TableRows.Add(new TableRow { IsSelected = true, DataType = "Measurements", TabType = TabType.tabMeasurementData });
+				}
+			}
+			catch(Exception ex)
+			{
+				MessageBox.Show(ex.Message);
+			}
+		}
+	}
+
+	public class TableRow
+	{
+		public bool IsSelected { get; set; }
+		public string DataType { get; set; }
+		public TabType TabType { get; set; }
+	}
+}
