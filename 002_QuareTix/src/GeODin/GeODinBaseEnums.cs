@@ -29,13 +29,21 @@ namespace QuareTix.GeODin
         CIV_DAT_AUTOCREATE
     }
     /// <summary>
-    /// Values follow declaration order starting at 0.
+    /// Values follow declaration order starting at 0. The other names are the same three kinds:
+    /// an XML (UGL) description, a plain layer table, and a title table with its layers.
     /// </summary>
     public enum DescriptionType
     {
         XML,
         TABLE,
-        TITLE
+        TITLE,
+        General = XML,
+        UGL = XML,
+        Borehole = XML,
+        Manual = TABLE,
+        Table = TABLE,
+        Additional = TITLE,
+        Tablized = TITLE
     }
     public enum DocumentType
     {
@@ -60,7 +68,13 @@ namespace QuareTix.GeODin
         CLTO_ClassData,
         CLTO_Calculated,
         CLTO_AllowNegativeLayerDepth,
-        CLTO_CalcLayerFromDepth
+        CLTO_CalcLayerFromDepth,
+        // Short names of the code: the main table, its layer components and its class data (UGL)
+        None = CLTO_MainTab,
+        B = CLTO_MainTab,
+        H = CLTO_LayerComponents,
+        Z = CLTO_ClassData,
+        UGLStructure = CLTO_ClassData
     }
     /// <summary>
     /// Starts at 1, so 0 is not a named member and each later member is one more than the previous.
@@ -106,6 +120,31 @@ namespace QuareTix.GeODin
         CLTO_GOCLASS,
         CLTO_DYNMESDATA,
         CLTO_G78,
-        CLTO_SmpGrdDesc
+        CLTO_SmpGrdDesc,
+        // Names of the reader and the writer for the same tables
+        General = CLTO_GeneralData,
+        OBJECT = CLTO_GeneralData,
+        Samples = CLTO_PrbTab,
+        BOREHOLE_SAMPLE = CLTO_PrbTab,
+        Boreholes = CLTO_WellBorehole,
+        BOREHOLE_STRUCTURE = CLTO_WellBorehole,
+        Flushings = CLTO_WellFlushing,
+        BOREHOLE_FLUSH = CLTO_WellFlushing,
+        Backfills = CLTO_WellBackfill,
+        BOREHOLE_FILL = CLTO_WellBackfill,
+        WellCasings = CLTO_WellCasing,
+        BOREHOLE_STANDPIPE = CLTO_WellCasing,
+        Screens = CLTO_WellPiezometer,
+        BOREHOLE_WELL_SCREEN = CLTO_WellPiezometer,
+        SpecialFeatures = CLTO_WellSpecials,
+        BOREHOLE_SPECIAL_FEATURE = CLTO_WellSpecials,
+        GroundDescription = CLTO_DeptTab,
+        BOREHOLE_LAYER = CLTO_DeptTab,
+        GroundDescriptionHolder = CLTO_SVZTIT,
+        BOREHOLE_TABLIZED_APPEARANCE = CLTO_SVZTIT,
+        GroundDescriptionData = CLTO_DeptVTab,
+        BOREHOLE_TABLIZED_LAYER = CLTO_DeptVTab,
+        AdditionalInformations = CLTO_One2NRelation,
+        ObjectMeasurements = CLTO_MesTab
     }
 }

@@ -249,7 +249,7 @@ namespace QuareTix.GeODin
                                 {
                                     // Only XML descriptions are merged; other description types on
                                     // an existing object are dropped.
-                                    if (newGroundDescription.DType == GroundDescriptionType.XML)
+                                    if (newGroundDescription.DType == DescriptionType.XML)
                                     {
                                         // find same type
                                         foreach (UGL_Borehole newBorehole in newGroundDescription.GeODinClass.UGL_ObjectGroundDescription.UGL_Boreholes.UGL_Borehole)

@@ -408,7 +408,7 @@ namespace QuareTix.GeODin
                 var InvZasse = HelperClass.ObjectTypeTables(v.LOCTYPE).GetInvestigationTypeByTabType(TabType.CLTO_PrbTab);
                 foreach (var x in v.GroundDescriptions)
                 {
-                    if (x.DType == GeODinGroundDescription.DescriptionType.Borehole)
+                    if (x.DType == DescriptionType.Borehole)
                     {
                         foreach (var y in x.GeODinClass.UGL_ObjectGroundDescription.UGL_Boreholes.UGL_Borehole)
                         {

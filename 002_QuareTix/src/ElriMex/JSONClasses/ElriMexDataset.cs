@@ -1,5 +1,6 @@
 using System.Runtime.Serialization.Json;
 using Newtonsoft.Json;
+using QuareTix.GeODin;
 
 namespace QuareTix.ElriMex.JSONClasses
 {

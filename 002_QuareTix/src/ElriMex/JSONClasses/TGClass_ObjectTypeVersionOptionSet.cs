@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Newtonsoft.Json;
+using QuareTix.GeODin.JSONClasses;
 
 namespace QuareTix.ElriMex.JSONClasses
 {

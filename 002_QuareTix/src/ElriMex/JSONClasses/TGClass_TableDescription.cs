@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using Newtonsoft.Json;
+using QuareTix.GeODin;
+using QuareTix.GeODin.JSONClasses;
 
 namespace QuareTix.ElriMex.JSONClasses
 {

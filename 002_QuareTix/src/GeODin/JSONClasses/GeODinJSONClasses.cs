@@ -12,6 +12,7 @@ using System.Data;
 using System.Linq;
 using System.Reflection;
 using QuareTix.Language;
+using QuareTix.ElriMex.JSONClasses;
 
 namespace QuareTix.GeODin.JSONClasses
 {

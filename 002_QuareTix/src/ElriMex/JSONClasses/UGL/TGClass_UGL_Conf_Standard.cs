@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Newtonsoft.Json;
+using QuareTix.GeODin.JSONClasses.UGL;
 
 namespace QuareTix.ElriMex.JSONClasses.UGL
 {

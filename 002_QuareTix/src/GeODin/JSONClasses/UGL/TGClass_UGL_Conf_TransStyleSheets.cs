@@ -1,4 +1,5 @@
 using Newtonsoft.Json;
+using QuareTix.ElriMex.JSONClasses.UGL;
 
 namespace QuareTix.GeODin.JSONClasses.UGL
 {
