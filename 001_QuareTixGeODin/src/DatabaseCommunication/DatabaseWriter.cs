@@ -1,3 +1,4 @@
+using QuareTix.ElriMex.JSONClasses;
 using QuareTix.GeODin.JSONClasses;
 using QuareTix.GeODin.StructureClasses;
 using QuareTix.Language;
