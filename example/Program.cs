@@ -51,8 +51,9 @@ if (args[0] == "export")
 else
 {
     string text = File.ReadAllText(file);
-    GeODinDatabase database = json ? HelperClass.DeserializeJSON(text) : HelperClass.DeserializeXML(text);
-    database.DBConnection = dbConnection;
+    // Merged into an empty model as an import does: samples without serial number take their RECID
+    var database = new GeODinDatabase(dbConnection.Database) { DBConnection = dbConnection };
+    database.Merge(json ? HelperClass.DeserializeJSON(text) : HelperClass.DeserializeXML(text));
     DatabaseReader.CompareDatabase(database);
     DatabaseWriter.UpdateDatabase(database);
     foreach (GeODinProject project in database.Projects)

@@ -324,7 +324,7 @@ namespace QuareTix.GeODin.DatabaseCommunication
                                 {
                                     try
                                     {
-                                        string INVID = string.Format("{0}{1:D4}{2}{3:D3}", project.PRJ_ID, geodinObject.LOCID, InvestigationTypeWellScreen, gScreen.SERNO);
+                                        string INVID = string.Format("{0}{1:D4}{2}{3:D3}", project.PRJ_ID, geodinObject.LOCID, InvestigationTypeWellScreen, gScreen.SCID);
                                         if (gScreen.Status == ImportStatus.NEW)
                                         {
                                             if (geodinObject.WellCasings.FindAll(w => w.RECID == gScreen.RECID).Count > 1 || geodinObject.Screens.FindAll(s => s.RECID == gScreen.RECID).Count > 1) gScreen.RECID = Math.Max(geodinObject.WellCasings.Max(w => w.RECID), geodinObject.Screens.Max(s => s.RECID)) + 1;
@@ -542,7 +542,6 @@ namespace QuareTix.GeODin.DatabaseCommunication
                     {
                         command.Parameters.Add("ZCOORDE", DBNull.Value);
                     }
-                    command.Parameters.Add("LONGNAME", GObject.LONGNAME);
                     try
                     {
                         command.Parameters.Add("SHORTNAME", GObject.SHORTNAME);
@@ -552,6 +551,7 @@ namespace QuareTix.GeODin.DatabaseCommunication
                         GObject.SHORTNAME = GObject.LONGNAME;
                         command.Parameters.Add("SHORTNAME", GObject.SHORTNAME);
                     }
+                    command.Parameters.Add("LONGNAME", GObject.LONGNAME);
                     try
                     {
                         command.Parameters.Add("EPSG", (object)GObject.EPSG ?? DBNull.Value);
