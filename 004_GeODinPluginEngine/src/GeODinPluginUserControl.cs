@@ -1,4 +1,5 @@
 using QuareTix.GeODin.JSONClasses;
+using GeODinDictionary = QuareTix.GeODin.JSONClasses.GeODinDictionary;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System;
@@ -183,8 +184,8 @@ namespace GeODinPluginEngine
 
             try
             {
-                // Only DataTypeDesc is sent; the Database argument is not put into the parameters.
                 string result = this.SendSystemData("RequestData", "DatabaseActionUpdateDatatype", new Dictionary<string, string>() {
+                    {"Database",Database },
                     {"DataTypeDesc",DataTypeDesc }});
 
                 if (result != null)
