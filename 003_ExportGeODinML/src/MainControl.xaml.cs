@@ -106,7 +106,7 @@ namespace ExportGeODinML
         {
             this.Resources.Clear();
             ResourceDictionary dict = new ResourceDictionary();
-            dict.Source = new Uri("Resources\\StringResources.de-DE.xaml", UriKind.Relative);
+            dict.Source = new Uri("pack://application:,,,/ExportGeODinML;component/Resources/StringResources.de-DE.xaml");
             this.Resources = dict;
         }
 

@@ -1,5 +1,3 @@
-using QuareTix.CSV;
-using QuareTix.DataStatistics;
 using QuareTix.GeODin;
 using QuareTix.GeODin.DatabaseCommunication;
 using QuareTix.GeODin.StructureClasses;
@@ -20,12 +18,6 @@ namespace ExportGeODinML.Pages
     /// </summary>
     public partial class ExportPage : PageTemplate
     {
-        /// <summary>
-        /// Passed unchanged to every ReadObject call in the export. It is false unless set from
-        /// outside before exporting.
-        /// </summary>
-        public bool IncludeNull = false;
-
         private GeODinDatabase ExportDataBase { get; set; }
 
         public ExportPage()
@@ -107,7 +99,7 @@ namespace ExportGeODinML.Pages
                             var obj = project.Objects.Find(o => o.GEODINGUID == objectRow.GEODINGUID).Clone();
                             cloneProject.Objects.Add(obj);
                             
-                            DatabaseReader.ReadObject(ExportDataBase, cloneProject, obj, IncludeNull, tables);
+                            DatabaseReader.ReadObject(ExportDataBase, cloneProject, obj, ConfigurationModel.IncludeNull, tables);
                         }
                     }                    
                 });

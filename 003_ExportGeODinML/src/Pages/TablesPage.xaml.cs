@@ -50,15 +50,15 @@ namespace ExportGeODinML.Pages
 				{
 					// Rows appear in this order and all start selected. The DataType labels are
 					// fixed English text and do not follow CultureTag.
-					this.TableRows.Add(new TableRow { IsSelected = true, DataType = "Samples", TabType = TabType.tabSamples });
-					this.TableRows.Add(new TableRow { IsSelected = true, DataType = "Borehole", TabType = TabType.tabBoreholeData });
-					this.TableRows.Add(new TableRow { IsSelected = true, DataType = "Backfill", TabType = TabType.tabBackfilData });
-					this.TableRows.Add(new TableRow { IsSelected = true, DataType = "Flushing", TabType = TabType.tabFlushingData });
-					this.TableRows.Add(new TableRow { IsSelected = true, DataType = "Casing", TabType = TabType.tabOverpipeData });
-					this.TableRows.Add(new TableRow { IsSelected = true, DataType = "Layer description", TabType = TabType.tabLayerDescription });
-					this.TableRows.Add(new TableRow { IsSelected = true, DataType = "Well specials", TabType = TabType.tabWellSpecials });
-					this.TableRows.Add(new TableRow { IsSelected = true, DataType = "1:n tables", TabType = TabType.tabNTo1 });
-					this.TableRows.Add(new TableRow { IsSelected = true, DataType = "Measurements", TabType = TabType.tabMeasurementData });
+					this.TableRows.Add(new TableRow { IsSelected = true, DataType = "Samples", TabType = TabType.Samples });
+					this.TableRows.Add(new TableRow { IsSelected = true, DataType = "Borehole", TabType = TabType.Boreholes });
+					this.TableRows.Add(new TableRow { IsSelected = true, DataType = "Backfill", TabType = TabType.Backfills });
+					this.TableRows.Add(new TableRow { IsSelected = true, DataType = "Flushing", TabType = TabType.Flushings });
+					this.TableRows.Add(new TableRow { IsSelected = true, DataType = "Casing", TabType = TabType.WellCasings });
+					this.TableRows.Add(new TableRow { IsSelected = true, DataType = "Layer description", TabType = TabType.GroundDescription });
+					this.TableRows.Add(new TableRow { IsSelected = true, DataType = "Well specials", TabType = TabType.SpecialFeatures });
+					this.TableRows.Add(new TableRow { IsSelected = true, DataType = "1:n tables", TabType = TabType.AdditionalInformations });
+					this.TableRows.Add(new TableRow { IsSelected = true, DataType = "Measurements", TabType = TabType.ObjectMeasurements });
 				}
 			}
 			catch(Exception ex)
