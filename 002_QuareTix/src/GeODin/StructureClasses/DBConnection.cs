@@ -42,7 +42,7 @@ namespace QuareTix.GeODin.StructureClasses
 		public bool IntegratedSecurity { get; set; }
 		[JsonIgnore()]
 		[XmlIgnoreAttribute()]
-		public string DataSource { get; set; } = "localhost";
+		public string DataSource { get; set; }
 		[JsonIgnore()]
 		[XmlIgnoreAttribute()]
 		public string SID { get; set; } = string.Empty;
@@ -279,8 +279,8 @@ namespace QuareTix.GeODin.StructureClasses
 								conn.Password = string.IsNullOrEmpty(conn.Password) ? connStrings[item] : conn.Password;
 								break;
 							case "SERVER":
-								// DataSource starts as "localhost", so this keeps it unless an
-								// earlier step set it empty.
+								// DataSource starts empty, so this keeps only a data source that an
+								// earlier DATABASE value (Oracle host:port/SID) has set.
 								conn.DataSource = string.IsNullOrEmpty(conn.DataSource) ? connStrings[item] : conn.DataSource;
 								break;
 							case "PORT":
