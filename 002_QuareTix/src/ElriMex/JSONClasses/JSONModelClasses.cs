@@ -77,9 +77,52 @@ namespace QuareTix.ElriMex.JSONClasses
             return ResultSet;
         }
 
+        /// <summary>
+        /// Counterpart of Convert(): tables with their columns, rows into Row.Original, then the
+        /// relations. DBNull values are left out of Original, which Convert() reads back as DBNull.
+        /// </summary>
         public static FDBS Convert(DataSet DataSet)
         {
-            return new FDBS();
+            FDBS Result = new FDBS();
+
+            foreach (DataTable DataTable in DataSet.Tables)
+            {
+                Table Table = new Table() { Name = DataTable.TableName };
+
+                foreach (DataColumn DataColumn in DataTable.Columns)
+                {
+                    Table.ColumnList.Add(new Column() { Name = DataColumn.ColumnName, SourceName = DataColumn.Caption, DataType = ConvertType(DataColumn.DataType), AllowNull = DataColumn.AllowDBNull, Size = DataColumn.MaxLength });
+                }
+
+                foreach (DataRow DataRow in DataTable.Rows)
+                {
+                    Row Row = new Row();
+
+                    foreach (DataColumn DataColumn in DataTable.Columns)
+                    {
+                        if (!DataRow.IsNull(DataColumn)) { Row.Original[DataColumn.ColumnName] = DataRow[DataColumn]; }
+                    }
+
+                    Table.RowList.Add(Row);
+                }
+
+                Result.Manager.TableList.Add(Table);
+            }
+
+            foreach (DataRelation DataRelation in DataSet.Relations)
+            {
+                Result.Manager.RelationList.Add(new Relation()
+                {
+                    Name = DataRelation.RelationName,
+                    ParentTable = DataRelation.ParentTable.TableName,
+                    ParentColumnNames = DataRelation.ParentColumns[0].ColumnName,
+                    ChildTable = DataRelation.ChildTable.TableName,
+                    ChildColumnNames = DataRelation.ChildColumns[0].ColumnName,
+                    Nested = DataRelation.Nested
+                });
+            }
+
+            return Result;
         }
 
         /// <summary>
@@ -123,6 +166,18 @@ namespace QuareTix.ElriMex.JSONClasses
             }
         }
 
+        /// <summary>
+        /// The other direction of ConvertType(string): double, string and int give their FDBS type
+        /// names; other types fall back to AnsiString, as unknown names fall back to string.
+        /// </summary>
+        private static string ConvertType(Type Type)
+        {
+            if (Type == typeof(double)) { return "Double"; }
+            if (Type == typeof(int)) { return "Int32"; }
+            return "AnsiString";
+        }
+
+        [DataMember]
         public Manager Manager { get; } = new Manager();
     }
 
