@@ -117,9 +117,9 @@ namespace QuareTix.GeODin
                 {
                     throw new Exception("Invalid read: " + size);
                 }
-                // Decoded as ASCII although WriteDataString encodes UTF-8, so non-ASCII characters
-                // do not round-trip.
-                data = Encoding.ASCII.GetString(buffer);
+                // Decoded as UTF-8, as WriteDataString encodes it, so non-ASCII characters
+                // round-trip.
+                data = Encoding.UTF8.GetString(buffer);
             }
             return data;
         }
