@@ -43,7 +43,7 @@ namespace QuareTix.Tests
         [Theory]
         [InlineData(null, null, "/SystemData?RequestData=SystemStati&STATUS_CODE=7 ")]
         [InlineData("geo", "pw", "/login Basic Z2VvOnB3|/SystemData?RequestData=SystemStati&STATUS_CODE=7 Bearer tok42")]
-        public void GetSystemData_AsksTheServer(string user, string password, string expected)
+        public async Task GetSystemData_AsksTheServer(string user, string password, string expected)
         {
             var probe = new TcpListener(IPAddress.Loopback, 0);
             probe.Start();
@@ -68,7 +68,7 @@ namespace QuareTix.Tests
             var result = GeODinJSONObject.GetSystemData<TGClass_SystemDataActionResult>($"http://127.0.0.1:{port}", "SystemStati",
                 new Dictionary<string, string> { { "STATUS_CODE", "7" } }, user, password);
 
-            server.Wait(5000);
+            await server.WaitAsync(TimeSpan.FromSeconds(5));
             Assert.True(result.Success);
             Assert.Equal(expected, string.Join("|", seen));
         }

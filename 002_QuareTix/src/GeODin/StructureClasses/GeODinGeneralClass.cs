@@ -51,9 +51,8 @@ namespace QuareTix.GeODin.StructureClasses
             get; protected set;
         }
         /// <summary>
-        /// Merge rule: a field already here with a different non-null value gets the new value; a
-        /// field that is new to this record is added with status New. A field already here whose
-        /// own value is null is never overwritten.
+        /// Merge rule: a field already here with a different value, a null one included, gets the
+        /// new value; a field that is new to this record is added with status New.
         /// </summary>
         public void UpdateFields(GeODinGeneralClass UpdateObject)
         {
@@ -62,7 +61,7 @@ namespace QuareTix.GeODin.StructureClasses
                 // GetValue runs only after Contains returns true, so it cannot throw
                 // ColumnNotExistsException here; Equals compares boxed values, so 1 (int) and 1.0
                 // (double) count as different.
-                if (Contains(UpdateField.FieldName) && GetValue(UpdateField.FieldName) != null && !GetValue(UpdateField.FieldName).Equals(UpdateField.FieldValue))
+                if (Contains(UpdateField.FieldName) && !Equals(GetValue(UpdateField.FieldName), UpdateField.FieldValue))
                 {
                     SetValue(UpdateField.FieldName, UpdateField.FieldValue);
                 }
