@@ -351,8 +351,8 @@ namespace QuareTix.GeODin.DatabaseCommunication
                             {
                                 // A project that is not yet in the model is added with all of its
                                 // columns marked NoAction. An existing project gets only its
-                                // missing columns added, and columns it already has are reset to
-                                // NoAction without their values being compared.
+                                // missing columns added, and columns it already has are compared
+                                // with the stored values (CheckField).
                                 if (Database.Projects.FindIndex(p => p.PRJ_ID == row["PRJ_ID"].ToString()) == -1)
                                 {
                                     var gProject = new GeODinProject();
@@ -381,7 +381,7 @@ namespace QuareTix.GeODin.DatabaseCommunication
                                             }
                                             else
                                             {
-                                                gProject.GeneralData.First(x => x.FieldName.Equals(dc.ColumnName, StringComparison.OrdinalIgnoreCase)).FieldStatus = ImportStatus.ImportStatusNoAction;
+                                                CheckField(gProject.GeneralData.First(x => x.FieldName.Equals(dc.ColumnName, StringComparison.OrdinalIgnoreCase)), row, dc.ColumnName);
                                             }
                                         }
                                     }

@@ -185,6 +185,11 @@ namespace QuareTix.GeODin.JSONClasses
 
                 return JsonConvert.DeserializeObject<ObjectTypeTables>(json);
             }
+            catch (FileNotFoundException)
+            {
+                // an object type without a file is one the host doesn't know: no tables
+                return new ObjectTypeTables();
+            }
             catch (Exception ex)
             {
                 throw ex;
