@@ -1,0 +1,210 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text.RegularExpressions;
+using Devart.Data.Universal;
+using QuareTix.GeODin;
+using QuareTix.GeODin.DatabaseCommunication;
+using QuareTix.GeODin.JSONClasses;
+using QuareTix.GeODin.StructureClasses;
+using Xunit;
+
+namespace QuareTix.Tests
+{
+    public class WriterTests
+    {
+        const string Schema = "stubs/GeODin/schema.sql", Sample = "stubs/GeODin/sample.sql";
+
+        public WriterTests() => HelperClass.ObjectTypeTables = GeODinFunction.ObjectTypeTables;
+
+        /// <summary>Runs a writer call with its events as a caller hears them; fails on a reported error, returns the warnings.</summary>
+        static List<string> Run(Action write)
+        {
+            var errors = new List<string>();
+            var warnings = new List<string>();
+            EventHandler<Exception> onError = (s, ex) => errors.Add(s + ": " + HelperClass.WriteErrorToConsole(ex));
+            EventHandler<string> onWarning = (s, text) => warnings.Add(text);
+            DatabaseWriter.ProcessError += onError;
+            DatabaseWriter.ProcessWarning += onWarning;
+            try { write(); }
+            finally { DatabaseWriter.ProcessError -= onError; DatabaseWriter.ProcessWarning -= onWarning; }
+            Assert.Empty(errors);
+            return warnings;
+        }
+
+        /// <summary>Every project and object with every data kind, as the export reads them.</summary>
+        static GeODinDatabase Read(TestDatabase db)
+        {
+            var database = new GeODinDatabase(db.Name) { DBConnection = db.DBConnection };
+            DatabaseReader.GetProjects(database);
+            foreach (GeODinProject project in database.Projects)
+            {
+                DatabaseReader.GetObjects(database, project);
+                foreach (GeODinObject o in project.Objects)
+                    DatabaseReader.ReadObject(database, project, o, false, TabType.Samples, TabType.Boreholes, TabType.Backfills, TabType.Flushings,
+                        TabType.WellCasings, TabType.GroundDescription, TabType.SpecialFeatures, TabType.AdditionalInformations, TabType.ObjectMeasurements);
+            }
+            return database;
+        }
+
+        /// <summary>GeODinML of a model; the writer numbers measurement rows (SMPID) itself.</summary>
+        static string Xml(GeODinDatabase database) => Regex.Replace(HelperClass.SerializeGeODin(database), "\"SMPID\" FieldType=\"System.Int32\">\\d+<", "\"SMPID\"><");
+
+        static object Scalar(TestDatabase db, string sql)
+        {
+            using var connection = new UniConnection(db.DBConnection.ConnectionString);
+            connection.Open();
+            return new UniCommand(sql, connection).ExecuteScalar();
+        }
+
+        static object Rows(TestDatabase db, string table, string columns = "t") =>
+            Scalar(db, $"SELECT string_agg(({columns})::text, '; ' ORDER BY ({columns})::text) FROM (SELECT * FROM {table}) t");
+
+        [Fact]
+        public void UpdateDatabase_NewProjectFromAFile_IsWrittenIntoAnEmptyDatabaseAndReadsBackTheSame()
+        {
+            using var source = new TestDatabase(Schema, Sample);
+            using var target = new TestDatabase(Schema);
+            string expected = Xml(Read(source));
+            GeODinDatabase file = Read(source);
+            GeODinProject demo = file.Projects.Single();
+            // the plain layer table of object 1 and a tablized description of object 2 go along
+            DatabaseReader.GetGroundDescription(file, demo, demo.Objects[0], HelperClass.ObjectTypeTables("ObjectBoreholeTable"), false, DescriptionType.Table, "BHT_LAYERS");
+            var title = new GeODinGroundDescription { DType = DescriptionType.Tablized, RECID = 1, INTV = 0, LDTYPE = "FIELD" };
+            demo.Objects[1].GroundDescriptions.Add(title);
+            foreach (var (depth, petro) in new[] { (0.8, "fill"), (9.0, "gravel") })
+            {
+                var layer = new GeODinLayerData();
+                layer.AddColumn("DEPTHTO", depth);
+                layer.AddColumn("PETRO", petro);
+                title.AddLayerData(layer);
+            }
+
+            var import = new GeODinDatabase(target.Name) { DBConnection = target.DBConnection };
+            import.Merge(HelperClass.DeserializeXML(HelperClass.SerializeGeODin(file)));
+            DatabaseReader.CompareDatabase(import);
+            Run(() => DatabaseWriter.UpdateDatabase(import));
+
+            Assert.Equal(expected, Xml(Read(target)));
+            foreach (string table in new[] { "LOCPRMGR", "GEODIN_LOC_LOCREG", "GEODIN_LOC_PRBREG", "GEODIN_LOC_FILREG", "GEODIN_LOC_BHT_LAYERS" })
+                Assert.Equal(Rows(source, table), Rows(target, table));
+            const string mesreg = "invid, inv_type, dat_type, smpname, smpdate, geodinguid";
+            Assert.Equal(Rows(source, "GEODIN_MES_MESREG", mesreg), Rows(target, "GEODIN_MES_MESREG", mesreg));
+            Assert.Equal("(DEMO01,2,1,0,FIELD)", Rows(target, "GEODIN_LOC_BHT_LDTITLE", "prj_id, locid, recid, intv, ldtype"));
+            Assert.Equal("(DEMO01,2,1,0,0.8,fill); (DEMO01,2,2,0,9,gravel)", Rows(target, "GEODIN_LOC_BHT_LDDATA"));
+        }
+
+        [Fact]
+        public void CompareDatabase_MarksEqualFieldsNoActionDifferingModifiedUnknownNew_AndUpdateDatabaseWritesThem()
+        {
+            using var db = new TestDatabase(Schema, Sample);
+            var import = new GeODinDatabase(db.Name) { DBConnection = db.DBConnection };
+            GeODinProject demo = new GeODinProject(), added = new GeODinProject("NEW001") { PRJ_NAME = "New project" };
+            demo.AddColumn("PRJ_ID", "DEMO01");
+            demo.AddColumn("PRJ_NAME", "Demo project");
+            demo.AddColumn("PRJ_ALIAS", "Changed alias");
+            GeODinObject bh1 = new GeODinObject { LOCTYPE = "ObjectBoreholeTable" }, bh3 = new GeODinObject { LOCTYPE = "ObjectBoreholeTable" };
+            foreach (var (o, guid, name, company) in new[] { (bh1, "{b0000000-0000-4000-8000-000000000001}", "Borehole 1", "Drill AG"), (bh3, "{b0000000-0000-4000-8000-000000000003}", "Borehole 3", "Bohr GmbH") })
+            {
+                o.AddColumn("GEODINGUID", guid);
+                o.AddColumn("SHORTNAME", name.Replace("Borehole ", "BH"));
+                o.AddColumn("LONGNAME", name);
+                o.AddColumn("COMPANY", company);
+                demo.AddObject(o);
+            }
+            import.Projects.AddRange(new[] { demo, added });
+
+            DatabaseReader.CompareDatabase(import);
+
+            Assert.Equal(new[] { ImportStatus.Unchanged, ImportStatus.Unchanged, ImportStatus.Changed }, demo.GeneralData.Take(3).Select(f => f.FieldStatus));
+            Assert.Equal(ImportStatus.Changed, demo.Status);
+            Assert.Equal(ImportStatus.Unchanged, bh1.GeneralData.Single(f => f.FieldName == "LONGNAME").FieldStatus);
+            Assert.Equal(ImportStatus.Changed, bh1.GeneralData.Single(f => f.FieldName == "COMPANY").FieldStatus);
+            Assert.Equal((ImportStatus.New, 3), (bh3.Status, bh3.LOCID));
+            Assert.Equal(ImportStatus.New, added.Status);
+
+            Run(() => DatabaseWriter.UpdateDatabase(import));
+
+            GeODinDatabase stored = Read(db);
+            Assert.Equal(new[] { "DEMO01/Demo project/Changed alias", "NEW001/New project/" }, stored.Projects.OrderBy(p => p.PRJ_ID).Select(p => $"{p.PRJ_ID}/{p.PRJ_NAME}/{(p.Contains("PRJ_ALIAS") ? p.PRJ_ALIAS : "")}"));
+            Assert.Equal(new[] { "1 Borehole 1 Drill AG", "2 Borehole 2 ", "3 Borehole 3 Bohr GmbH" },
+                stored.Projects.Single(p => p.PRJ_ID == "DEMO01").Objects.Select(o => $"{o.LOCID} {o.LONGNAME} {(o.Contains("COMPANY") ? o.GetValue("COMPANY") : "")}"));
+        }
+
+        [Fact]
+        public void UpdateDatabase_DeletedProject_IsRemoved()
+        {
+            using var db = new TestDatabase(Schema, Sample);
+            DatabaseReader.GetProjects(db.Database);
+            db.Database.Projects.Single().SetStatus(ImportStatus.Deleted);
+
+            Run(() => DatabaseWriter.UpdateDatabase(db.Database));
+
+            Assert.Equal(0L, Scalar(db, "SELECT count(*) FROM LOCPRMGR"));
+        }
+
+        [Fact]
+        public void UpdateDatabase_ObjectOfATypeTheHostDoesNotKnow_IsWarnedAboutAndNotWritten()
+        {
+            using var db = new TestDatabase(Schema);
+            var project = new GeODinProject("NEW001") { PRJ_NAME = "New project" };
+            var unknown = new GeODinObject { LOCTYPE = "ObjectNotInstalled" };
+            unknown.AddColumn("GEODINGUID", "{b0000000-0000-4000-8000-000000000009}");
+            unknown.AddColumn("LONGNAME", "Unknown");
+            project.AddObject(unknown);
+            db.Database.Projects.Add(project);
+            DatabaseReader.CompareDatabase(db.Database);
+
+            var warnings = Run(() => DatabaseWriter.UpdateDatabase(db.Database));
+
+            Assert.Contains(warnings, w => w.Contains("ObjectNotInstalled"));
+            Assert.Equal("1 0", $"{Scalar(db, "SELECT count(*) FROM LOCPRMGR")} {Scalar(db, "SELECT count(*) FROM GEODIN_LOC_LOCREG")}");
+        }
+
+        [Theory]
+        [InlineData("SMPID", true, false)]
+        [InlineData("GEODINGUID", false, true)]
+        public void Measurement_ImportedThenUpdated_ByTheUpdateColumn_MesregOnlyWhenAsked(string updateColumn, bool updateMesreg, bool byUpdateMeasurement)
+        {
+            using var db = new TestDatabase(Schema, Sample);
+            DatabaseWriter.MeasurementUpdateColumn = updateColumn;
+            DatabaseWriter.MeasurementUpdateMesreg = updateMesreg;
+            try
+            {
+                GeODinDatabase model = Read(db);
+                var row = new GeODinMeasurementRow();
+                row.AddColumn("SMPNAME", "M3");
+                row.AddColumn("GEODINGUID", "{e0000000-0000-4000-8000-000000000009}");
+                row.AddColumn("TEMP", 13.5);
+                var measurement = new GeODinMeasurement { DATTYPE = "FIELDPAR" };
+                measurement.GeODinMeasurementTable.Add(row);
+                model.Projects[0].Objects[1].AddMeasurement(measurement);
+                Run(() => DatabaseWriter.UpdateDatabase(model));
+
+                model = Read(db);
+                measurement = model.Projects[0].Objects[1].Measurements.Single();
+                row = measurement.GeODinMeasurementTable.Single();
+                Assert.Equal(13.5, row.GetValue("TEMP"));
+                row.SetValue("TEMP", 14.0);
+                row.SetValue("SMPNAME", "M3 changed");
+                if (byUpdateMeasurement)
+                {
+                    DatabaseWriter.SetDatabaseConnection(db.DBConnection.ConnectionString);
+                    DatabaseWriter.OpenConnection();
+                    Run(() => DatabaseWriter.UpdateMeasurement(model, measurement, "DEMO010002LOC000"));
+                    DatabaseWriter.CloseConnection();
+                }
+                else Run(() => DatabaseWriter.UpdateDatabase(model));
+
+                Assert.Equal("(LOC,\"M3 changed\",14)", Rows(db, "GEODIN_MES_FIELDPARTAB01 WHERE invid = 'DEMO010002LOC000'", "invtype, smpname, temp"));
+                Assert.Equal(updateMesreg ? "M3 changed" : "M3", Scalar(db, "SELECT smpname FROM GEODIN_MES_MESREG WHERE invid = 'DEMO010002LOC000'"));
+                Assert.Equal(7L, Scalar(db, "SELECT count(*) FROM GEODIN_MES_MESREG"));
+            }
+            finally
+            {
+                DatabaseWriter.MeasurementUpdateColumn = "SMPID";
+                DatabaseWriter.MeasurementUpdateMesreg = true;
+            }
+        }
+    }
+}
