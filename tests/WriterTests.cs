@@ -161,6 +161,29 @@ namespace QuareTix.Tests
             Assert.Equal("1 0", $"{Scalar(db, "SELECT count(*) FROM LOCPRMGR")} {Scalar(db, "SELECT count(*) FROM GEODIN_LOC_LOCREG")}");
         }
 
+        [Fact]
+        public void UpdateDatabase_SampleItsTableRefuses_IsReportedItsRegisterRowRolledBackAndTheRestWritten()
+        {
+            using var db = new TestDatabase(Schema, Sample);
+            GeODinDatabase model = Read(db);
+            GeODinObject bh2 = model.Projects[0].Objects[1];
+            var sample = new GeODinSample();
+            sample.AddColumn("GEODINGUID", "{c0000000-0000-4000-8000-000000000009}");
+            sample.AddColumn("NOSUCHCOLUMN", "x");
+            bh2.AddSample(sample);
+            var borehole = new GeODinBorehole();
+            borehole.AddColumn("BLBEG", 9.0);
+            bh2.AddBorehole(borehole);
+            var errors = new List<object>();
+            EventHandler<Exception> onError = (s, ex) => errors.Add(s);
+            DatabaseWriter.ProcessError += onError;
+            try { DatabaseWriter.UpdateDatabase(model); }
+            finally { DatabaseWriter.ProcessError -= onError; }
+
+            Assert.Equal(new object[] { "SampleImportError" }, errors);
+            Assert.Equal("3 4", $"{Scalar(db, "SELECT count(*) FROM GEODIN_LOC_PRBREG")} {Scalar(db, "SELECT count(*) FROM GEODIN_LOC_BHT_BOREHOLE")}");
+        }
+
         [Theory]
         [InlineData("SMPID", true, false)]
         [InlineData("GEODINGUID", false, true)]
