@@ -60,8 +60,10 @@ namespace QuareTix.Tests
         static object Rows(TestDatabase db, string table, string columns = "t") =>
             Scalar(db, $"SELECT string_agg(({columns})::text, '; ' ORDER BY ({columns})::text) FROM (SELECT * FROM {table}) t");
 
-        [Fact]
-        public void UpdateDatabase_NewProjectFromAFile_IsWrittenIntoAnEmptyDatabaseAndReadsBackTheSame()
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void UpdateDatabase_NewProjectFromAFile_IsWrittenIntoAnEmptyDatabaseAndReadsBackTheSame(bool json)
         {
             using var source = new TestDatabase(Schema, Sample);
             using var target = new TestDatabase(Schema);
@@ -80,8 +82,13 @@ namespace QuareTix.Tests
                 title.AddLayerData(layer);
             }
 
+            string path = System.IO.Path.GetTempFileName();
+            if (json) HelperClass.SerializeGeODinToJSON(file, path);
+            else HelperClass.SerializeGeODin(file, path);
+            string text = System.IO.File.ReadAllText(path);
+            System.IO.File.Delete(path);
             var import = new GeODinDatabase(target.Name) { DBConnection = target.DBConnection };
-            import.Merge(HelperClass.DeserializeXML(HelperClass.SerializeGeODin(file)));
+            import.Merge(json ? HelperClass.DeserializeJSON(text) : HelperClass.DeserializeXML(text));
             DatabaseReader.CompareDatabase(import);
             Run(() => DatabaseWriter.UpdateDatabase(import));
 
