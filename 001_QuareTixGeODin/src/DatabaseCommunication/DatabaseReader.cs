@@ -550,8 +550,8 @@ namespace QuareTix.GeODin.DatabaseCommunication
                                                     // The ground description is updated before LOCID is
                                                     // assigned, so it still sees the object's previous
                                                     // LOCID.
-                                                    gObject.UpdateUGLGroundDescription(currentLocID);
-                                                    gObject.LOCID = currentLocID;
+                                                    gObject.UpdateUGLGroundDescription(Convert.ToInt32(dr["LOCID"]));
+                                                    gObject.LOCID = Convert.ToInt32(dr["LOCID"]);
                                                 }
 
                                                 if (gObject.Contains(dc.ColumnName))
