@@ -189,7 +189,8 @@ namespace QuareTix.Tests
                 @"{""TGClass_TableStructures"": [{""StructureDescriptor"": ""GAU_GENERAL"", ""Description"": {""Tab_Type"": 1, ""Tab_Opt"": 1}}]}");
             var errors = new List<Exception>();
             EventHandler<Exception> onError = (s, ex) => errors.Add(ex);
-            HelperClass.ObjectTypeTables = t => t == "GaugeTable" ? gauge : GeODinFunction.ObjectTypeTables(t);
+            // The host answers a type it doesn't know with no table structures
+            HelperClass.ObjectTypeTables = t => t == "GaugeTable" ? gauge : t == "SpringTable" ? new ObjectTypeTables() : GeODinFunction.ObjectTypeTables(t);
             DatabaseReader.ProcessError += onError;
             try
             {

@@ -462,22 +462,13 @@ namespace QuareTix.GeODin.DatabaseCommunication
 
                                 foreach (DataRow lroc in dataTable.Rows)
                                 {
-                                    ObjectTypeTables objectType = null;
-                                    Exception objectTypeError = null;
-                                    try
+                                    ObjectTypeTables objectType = HelperClass.ObjectTypeTables(lroc["LOCTYPE"].ToString());
+                                    // Object types without known table structures are reported
+                                    // through ProcessError and skipped, so the remaining types
+                                    // still load.
+                                    if (objectType.TableStructures.Count == 0)
                                     {
-                                        objectType = HelperClass.ObjectTypeTables(lroc["LOCTYPE"].ToString());
-                                    }
-                                    catch (Exception ex)
-                                    {
-                                        objectTypeError = ex;
-                                    }
-                                    // Object types the host does not know (no answer, an empty
-                                    // one, or a failed request) are reported through ProcessError
-                                    // and skipped, so the remaining types still load.
-                                    if (!(objectType?.TableStructures?.Count > 0))
-                                    {
-                                        ProcessError?.Invoke("GetObjects", new Exception(string.Format(Language.Language.GetText("errorObjectTypeNotFound"), lroc["LOCTYPE"]), objectTypeError));
+                                        ProcessError?.Invoke("GetObjects", new Exception(string.Format(Language.Language.GetText("errorObjectTypeNotFound"), lroc["LOCTYPE"])));
                                         continue;
                                     }
 
