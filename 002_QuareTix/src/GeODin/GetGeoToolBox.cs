@@ -156,13 +156,18 @@ namespace QuareTix.GeODin
                             }
                         }
                     }
-                    foreach (var m in o.Measurements)
+                    foreach (var m in o.Measurements.Concat(o.Screens.SelectMany(sc => sc.Measurements)))
                     {
                         foreach (var gdr in m.GeODinMeasurementTable)
                         {
                             foreach (var gdf in gdr.GeneralData) gdf.FieldValue = ConvertToType(gdf.FieldType, gdf.FieldValue);
                         }
                     }
+                    foreach (GeODinGeneralObjectClass w in o.Boreholes.Concat<GeODinGeneralObjectClass>(o.Flushings).Concat(o.Backfills).Concat(o.WellCasings).Concat(o.Screens).Concat(o.SpecialFeatures).Concat(o.AdditionalInformation.SelectMany(a => a.GeODinRecords)))
+                    {
+                        foreach (var ww in w.GeneralData) ww.FieldValue = ConvertToType(ww.FieldType, ww.FieldValue);
+                    }
+                    foreach (var sd in o.Screens.SelectMany(sc => sc.DetailData)) sd.FieldValue = ConvertToType(sd.FieldType, sd.FieldValue);
                 }
             }
             return database;
@@ -171,13 +176,15 @@ namespace QuareTix.GeODin
         /// <summary>
         /// Numbers and dates use the invariant culture so that values parse the same way on any
         /// machine locale. A failure is rethrown with the type and value in the message and the
-        /// original as inner exception. Unlisted types pass through unchanged.
+        /// original as inner exception. Unlisted types and null values pass through unchanged.
         /// </summary>
         static object ConvertToType(Type vType, object value)
         {
             try
             {
-                if (vType == typeof(Int16))
+                if (value is null)
+                    return null;
+                else if (vType == typeof(Int16))
                     return Convert.ToInt16(value);
                 else if (vType == typeof(Int32))
                     return Convert.ToInt32(value);
