@@ -18,7 +18,7 @@ namespace QuareTix.Tests
         public WriterTests() => HelperClass.ObjectTypeTables = GeODinFunction.ObjectTypeTables;
 
         /// <summary>Runs a writer call with its events as a caller hears them; fails on a reported error, returns the warnings.</summary>
-        static List<string> Run(Action write)
+        internal static List<string> Run(Action write)
         {
             var errors = new List<string>();
             var warnings = new List<string>();
@@ -50,7 +50,7 @@ namespace QuareTix.Tests
         /// <summary>GeODinML of a model; the writer numbers measurement rows (SMPID) itself.</summary>
         static string Xml(GeODinDatabase database) => Regex.Replace(HelperClass.SerializeGeODin(database), "\"SMPID\" FieldType=\"System.Int32\">\\d+<", "\"SMPID\"><");
 
-        static object Scalar(TestDatabase db, string sql)
+        internal static object Scalar(TestDatabase db, string sql)
         {
             using var connection = new UniConnection(db.DBConnection.ConnectionString);
             connection.Open();
@@ -151,24 +151,6 @@ namespace QuareTix.Tests
         }
 
         [Fact]
-        public void UpdateDatabase_ObjectOfATypeTheHostDoesNotKnow_IsWarnedAboutAndNotWritten()
-        {
-            using var db = new TestDatabase(Schema);
-            var project = new GeODinProject("NEW001") { PRJ_NAME = "New project" };
-            var unknown = new GeODinObject { LOCTYPE = "ObjectNotInstalled" };
-            unknown.AddColumn("GEODINGUID", "{b0000000-0000-4000-8000-000000000009}");
-            unknown.AddColumn("LONGNAME", "Unknown");
-            project.AddObject(unknown);
-            db.Database.Projects.Add(project);
-            DatabaseReader.CompareDatabase(db.Database);
-
-            var warnings = Run(() => DatabaseWriter.UpdateDatabase(db.Database));
-
-            Assert.Contains(warnings, w => w.Contains("ObjectNotInstalled"));
-            Assert.Equal("1 0", $"{Scalar(db, "SELECT count(*) FROM LOCPRMGR")} {Scalar(db, "SELECT count(*) FROM GEODIN_LOC_LOCREG")}");
-        }
-
-        [Fact]
         public void UpdateDatabase_SampleItsTableRefuses_IsReportedItsRegisterRowRolledBackAndTheRestWritten()
         {
             using var db = new TestDatabase(Schema, Sample);
@@ -235,6 +217,36 @@ namespace QuareTix.Tests
                 DatabaseWriter.MeasurementUpdateColumn = "SMPID";
                 DatabaseWriter.MeasurementUpdateMesreg = true;
             }
+        }
+    }
+
+    /// <summary>Hands the host's answer through HelperClass.ObjectTypeTables, so it runs apart from the other tests.</summary>
+    [Collection(nameof(ObjectTypeAnswers))]
+    public class WriterObjectTypeTests
+    {
+        [Fact]
+        public void UpdateDatabase_ObjectOfATypeTheHostDoesNotKnow_IsWarnedAboutAndNotWritten()
+        {
+            using var db = new TestDatabase("stubs/GeODin/schema.sql");
+            var project = new GeODinProject("NEW001") { PRJ_NAME = "New project" };
+            var unknown = new GeODinObject { LOCTYPE = "ObjectNotInstalled" };
+            unknown.AddColumn("GEODINGUID", "{b0000000-0000-4000-8000-000000000009}");
+            unknown.AddColumn("LONGNAME", "Unknown");
+            project.AddObject(unknown);
+            db.Database.Projects.Add(project);
+
+            // The host answers a type it doesn't know with no table structures
+            HelperClass.ObjectTypeTables = t => t == "ObjectNotInstalled" ? new ObjectTypeTables() : GeODinFunction.ObjectTypeTables(t);
+            List<string> warnings;
+            try
+            {
+                DatabaseReader.CompareDatabase(db.Database);
+                warnings = WriterTests.Run(() => DatabaseWriter.UpdateDatabase(db.Database));
+            }
+            finally { HelperClass.ObjectTypeTables = GeODinFunction.ObjectTypeTables; }
+
+            Assert.Contains(warnings, w => w.Contains("ObjectNotInstalled"));
+            Assert.Equal("1 0", $"{WriterTests.Scalar(db, "SELECT count(*) FROM LOCPRMGR")} {WriterTests.Scalar(db, "SELECT count(*) FROM GEODIN_LOC_LOCREG")}");
         }
     }
 }

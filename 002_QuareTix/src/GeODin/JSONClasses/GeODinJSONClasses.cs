@@ -185,11 +185,6 @@ namespace QuareTix.GeODin.JSONClasses
 
                 return JsonConvert.DeserializeObject<ObjectTypeTables>(json);
             }
-            catch (FileNotFoundException)
-            {
-                // an object type without a file is one the host doesn't know: no tables
-                return new ObjectTypeTables();
-            }
             catch (Exception ex)
             {
                 throw ex;

@@ -321,7 +321,7 @@ namespace QuareTix.GeODin.StructureClasses
         /// Text form of the value. Doubles and dates use the invariant culture so that writing and
         /// then reading give the same value on any locale. Null and DBNull give null.
         /// </summary>
-        [JsonProperty("FieldValue", Order = 1)]
+        [JsonProperty("FieldValue")]
         [XmlText]
         public string XMLFieldValue
         {
