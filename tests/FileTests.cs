@@ -51,15 +51,7 @@ namespace QuareTix.Tests
         [Fact]
         public void SampleDatabase_SavedAsGeODinMLAndJSON_LoadsWithTheSameValuesAndTypes()
         {
-            var database = new GeODinDatabase(db.Name) { DBConnection = db.DBConnection };
-            DatabaseReader.GetProjects(database, true);
-            foreach (GeODinProject project in database.Projects)
-            {
-                DatabaseReader.GetObjects(database, project, true);
-                foreach (GeODinObject geodinObject in project.Objects)
-                    DatabaseReader.ReadObject(database, project, geodinObject, true, TabType.Samples, TabType.Boreholes, TabType.Backfills, TabType.Flushings,
-                        TabType.WellCasings, TabType.GroundDescription, TabType.SpecialFeatures, TabType.AdditionalInformations, TabType.ObjectMeasurements);
-            }
+            GeODinDatabase database = db.Read(true);
             List<string> expected = Fields(database);
             Assert.Contains(".Projects[0].GeneralData[6].PRJ_DATE=DateTime:03/01/2024 09:00:00", expected);
             Assert.Contains(".Projects[0].GeneralData[7].PRJ_PATH=:", expected);

@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using Npgsql;
 using QuareTix.GeODin;
+using QuareTix.GeODin.DatabaseCommunication;
 using QuareTix.GeODin.StructureClasses;
 
 namespace QuareTix.Tests
@@ -53,6 +54,21 @@ namespace QuareTix.Tests
                     dir = dir.Parent ?? throw new DirectoryNotFoundException("GeODin.sln not found above " + AppContext.BaseDirectory);
                 return dir.FullName;
             }
+        }
+
+        /// <summary>Every project and object with every data kind of the tables page, as the export reads them.</summary>
+        public GeODinDatabase Read(bool includeNull = false)
+        {
+            var database = new GeODinDatabase(Name) { DBConnection = DBConnection };
+            DatabaseReader.GetProjects(database, includeNull);
+            foreach (GeODinProject project in database.Projects)
+            {
+                DatabaseReader.GetObjects(database, project, includeNull);
+                foreach (GeODinObject geodinObject in project.Objects)
+                    DatabaseReader.ReadObject(database, project, geodinObject, includeNull, TabType.Samples, TabType.Boreholes, TabType.Backfills, TabType.Flushings,
+                        TabType.WellCasings, TabType.GroundDescription, TabType.SpecialFeatures, TabType.AdditionalInformations, TabType.ObjectMeasurements);
+            }
+            return database;
         }
 
         /// <summary>Runs SQL in this database; values go as positional parameters $1, $2, ...</summary>

@@ -32,21 +32,6 @@ namespace QuareTix.Tests
             return warnings;
         }
 
-        /// <summary>Every project and object with every data kind, as the export reads them.</summary>
-        static GeODinDatabase Read(TestDatabase db)
-        {
-            var database = new GeODinDatabase(db.Name) { DBConnection = db.DBConnection };
-            DatabaseReader.GetProjects(database);
-            foreach (GeODinProject project in database.Projects)
-            {
-                DatabaseReader.GetObjects(database, project);
-                foreach (GeODinObject o in project.Objects)
-                    DatabaseReader.ReadObject(database, project, o, false, TabType.Samples, TabType.Boreholes, TabType.Backfills, TabType.Flushings,
-                        TabType.WellCasings, TabType.GroundDescription, TabType.SpecialFeatures, TabType.AdditionalInformations, TabType.ObjectMeasurements);
-            }
-            return database;
-        }
-
         /// <summary>GeODinML of a model; the writer numbers measurement rows (SMPID) itself.</summary>
         static string Xml(GeODinDatabase database) => Regex.Replace(HelperClass.SerializeGeODin(database), "\"SMPID\" FieldType=\"System.Int32\">\\d+<", "\"SMPID\"><");
 
@@ -67,8 +52,8 @@ namespace QuareTix.Tests
         {
             using var source = new TestDatabase(Schema, Sample);
             using var target = new TestDatabase(Schema);
-            string expected = Xml(Read(source));
-            GeODinDatabase file = Read(source);
+            string expected = Xml(source.Read());
+            GeODinDatabase file = source.Read();
             GeODinProject demo = file.Projects.Single();
             // the plain layer table of object 1 and a tablized description of object 2 go along
             DatabaseReader.GetGroundDescription(file, demo, demo.Objects[0], HelperClass.ObjectTypeTables("ObjectBoreholeTable"), false, DescriptionType.Table, "BHT_LAYERS");
@@ -92,7 +77,7 @@ namespace QuareTix.Tests
             DatabaseReader.CompareDatabase(import);
             Run(() => DatabaseWriter.UpdateDatabase(import));
 
-            Assert.Equal(expected, Xml(Read(target)));
+            Assert.Equal(expected, Xml(target.Read()));
             foreach (string table in new[] { "LOCPRMGR", "GEODIN_LOC_LOCREG", "GEODIN_LOC_PRBREG", "GEODIN_LOC_FILREG", "GEODIN_LOC_BHT_LAYERS" })
                 Assert.Equal(Rows(source, table), Rows(target, table));
             const string mesreg = "invid, inv_type, dat_type, smpname, smpdate, geodinguid";
@@ -132,7 +117,7 @@ namespace QuareTix.Tests
 
             Run(() => DatabaseWriter.UpdateDatabase(import));
 
-            GeODinDatabase stored = Read(db);
+            GeODinDatabase stored = db.Read();
             Assert.Equal(new[] { "DEMO01/Demo project/Changed alias", "NEW001/New project/" }, stored.Projects.OrderBy(p => p.PRJ_ID).Select(p => $"{p.PRJ_ID}/{p.PRJ_NAME}/{(p.Contains("PRJ_ALIAS") ? p.PRJ_ALIAS : "")}"));
             Assert.Equal(new[] { "1 Borehole 1 Drill AG", "2 Borehole 2 ", "3 Borehole 3 Bohr GmbH" },
                 stored.Projects.Single(p => p.PRJ_ID == "DEMO01").Objects.Select(o => $"{o.LOCID} {o.LONGNAME} {(o.Contains("COMPANY") ? o.GetValue("COMPANY") : "")}"));
@@ -154,7 +139,7 @@ namespace QuareTix.Tests
         public void UpdateDatabase_SampleItsTableRefuses_IsReportedItsRegisterRowRolledBackAndTheRestWritten()
         {
             using var db = new TestDatabase(Schema, Sample);
-            GeODinDatabase model = Read(db);
+            GeODinDatabase model = db.Read();
             GeODinObject bh2 = model.Projects[0].Objects[1];
             var sample = new GeODinSample();
             sample.AddColumn("GEODINGUID", "{c0000000-0000-4000-8000-000000000009}");
@@ -183,7 +168,7 @@ namespace QuareTix.Tests
             DatabaseWriter.MeasurementUpdateMesreg = updateMesreg;
             try
             {
-                GeODinDatabase model = Read(db);
+                GeODinDatabase model = db.Read();
                 var row = new GeODinMeasurementRow();
                 row.AddColumn("SMPNAME", "M3");
                 row.AddColumn("GEODINGUID", "{e0000000-0000-4000-8000-000000000009}");
@@ -193,7 +178,7 @@ namespace QuareTix.Tests
                 model.Projects[0].Objects[1].AddMeasurement(measurement);
                 Run(() => DatabaseWriter.UpdateDatabase(model));
 
-                model = Read(db);
+                model = db.Read();
                 measurement = model.Projects[0].Objects[1].Measurements.Single();
                 row = measurement.GeODinMeasurementTable.Single();
                 Assert.Equal(13.5, row.GetValue("TEMP"));
