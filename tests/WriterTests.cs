@@ -32,8 +32,8 @@ namespace QuareTix.Tests
             return warnings;
         }
 
-        /// <summary>GeODinML of a model; the writer numbers measurement rows (SMPID) itself.</summary>
-        static string Xml(GeODinDatabase database) => Regex.Replace(HelperClass.SerializeGeODin(database), "\"SMPID\" FieldType=\"System.Int32\">\\d+<", "\"SMPID\"><");
+        /// <summary>GeODinML of a model; the writer numbers measurement rows (SMPID, and PARSMPID of sub rows) itself.</summary>
+        static string Xml(GeODinDatabase database) => Regex.Replace(HelperClass.SerializeGeODin(database), "\"(PAR)?SMPID\" FieldType=\"System.Int32\">\\d+<", "\"$1SMPID\"><");
 
         internal static object Scalar(TestDatabase db, string sql)
         {
@@ -195,13 +195,44 @@ namespace QuareTix.Tests
 
                 Assert.Equal("(LOC,\"M3 changed\",14)", Rows(db, "GEODIN_MES_FIELDPARTAB01 WHERE invid = 'DEMO010002LOC000'", "invtype, smpname, temp"));
                 Assert.Equal(updateMesreg ? "M3 changed" : "M3", Scalar(db, "SELECT smpname FROM GEODIN_MES_MESREG WHERE invid = 'DEMO010002LOC000'"));
-                Assert.Equal(7L, Scalar(db, "SELECT count(*) FROM GEODIN_MES_MESREG"));
+                Assert.Equal(9L, Scalar(db, "SELECT count(*) FROM GEODIN_MES_MESREG"));
             }
             finally
             {
                 DatabaseWriter.MeasurementUpdateColumn = "SMPID";
                 DatabaseWriter.MeasurementUpdateMesreg = true;
             }
+        }
+
+        [Fact]
+        public void UpdateMeasurement_ChangedAndNewSubRows_AreWrittenUnderTheirParentRow()
+        {
+            using var db = new TestDatabase(Schema, Sample);
+            GeODinSample[] samples = db.Read().Projects[0].Objects[0].Samples.ToArray();
+            GeODinMeasurement p1 = samples[0].Measurements.Single(), p2 = samples[1].Measurements.Single();
+            GeODinMeasurement readings = p1.GeODinMeasurementTable.Single().SubMeasurements.Single(), added = new GeODinMeasurement { DATTYPE = "FIELDREP" };
+            readings.GeODinMeasurementTable[0].SetValue("TEMP", 19.0);
+            foreach (var (measurement, name) in new[] { (readings, "P1-L c"), (added, "P2-L a") })
+            {
+                var row = new GeODinMeasurementRow();
+                row.AddColumn("SMPNAME", name);
+                row.AddColumn("TEMP", 18.8);
+                measurement.GeODinMeasurementTable.Add(row);
+            }
+            p2.GeODinMeasurementTable.Single().SubMeasurements.Add(added);
+            DatabaseWriter.SetDatabaseConnection(db.DBConnection.ConnectionString);
+            DatabaseWriter.OpenConnection();
+            try
+            {
+                Run(() => DatabaseWriter.UpdateMeasurement(db.Database, p1, "DEMO010001PRB001"));
+                Run(() => DatabaseWriter.UpdateMeasurement(db.Database, p2, "DEMO010001PRB002"));
+            }
+            finally { DatabaseWriter.CloseConnection(); }
+
+            Assert.Equal(new[] { "P1-L a 19", "P1-L b 18.6", "P1-L c 18.8", "P2-L a 18.8" }, db.Read().Projects[0].Objects[0].Samples
+                .SelectMany(s => s.Measurements.Single().GeODinMeasurementTable.Single().SubMeasurements.Single().GeODinMeasurementTable)
+                .Select(r => $"{r.GetValue("SMPNAME")} {r.GetValue("TEMP")}").OrderBy(r => r));
+            Assert.Equal("10", Scalar(db, "SELECT max(smpid) FROM GEODIN_MES_MESREG").ToString());
         }
     }
 

@@ -5,9 +5,10 @@
 -- and write, worked out from their SQL text and the columns they read by name:
 --   LOCPRMGR (projects), the registers GEODIN_LOC_LOCREG (objects), GEODIN_LOC_PRBREG (samples),
 --   GEODIN_LOC_FILREG (screens) and GEODIN_MES_MESREG (measurements), the GEODIN_SYS_* system
---   tables with the rows that describe the one installed object type and measurement type, the
+--   tables with the rows that describe the one installed object type and the measurement types, the
 --   GEODIN_LOC_<descriptor> tables of the object type ObjectBoreholeTable and the measurement
---   table GEODIN_MES_FIELDPARTAB01 of the measurement type FIELDPAR.
+--   tables GEODIN_MES_FIELDPARTAB01 of the measurement type FIELDPAR and GEODIN_MES_FIELDREPTAB01 of
+--   its sub type FIELDREP.
 -- ObjectTypeList.json and ObjectTypes/ObjectBoreholeTable.json beside this file stand in for the
 -- host's answers ObjectTypeList and ObjectTypeTables; their structure descriptors, Tab_Type and
 -- Tab_Opt values are the ones registered in GEODIN_SYS_LOCTABS / GEODIN_SYS_LOCTABTY below.
@@ -96,6 +97,17 @@ CREATE TABLE GEODIN_MES_FIELDPARTAB01 (
     COND         double precision
 );
 
+-- Measurement table of FIELDREP (repeated readings), a sub type of FIELDPAR: each row hangs under a
+-- FIELDPAR row through GEODIN_MES_MESREG.PARSMPID
+CREATE TABLE GEODIN_MES_FIELDREPTAB01 (
+    INVID        varchar(16),
+    INVTYPE      varchar(3),
+    SMPID        integer,
+    SMPNAME      varchar(50),
+    GEODINGUID   varchar(38),
+    TEMP         double precision
+);
+
 -- System tables
 
 -- Installed object types (GEN_DESC = LOCTYPE)
@@ -137,7 +149,7 @@ CREATE TABLE GEODIN_SYS_DATTYPES (
     DAT_OPT      integer
 );
 
--- Sub types: RELAT_NAME is the sub type, DAT_TYPE its parent type (none installed here)
+-- Sub types: RELAT_NAME is the sub type, DAT_TYPE its parent type
 CREATE TABLE GEODIN_SYS_DATRELAT (
     RELAT_NAME   varchar(20),
     DAT_TYPE     varchar(20)
@@ -202,17 +214,25 @@ INSERT INTO GEODIN_SYS_INVTYPES (INV_TYPE, INV_NAME) VALUES
 INSERT INTO GEODIN_SYS_INVTABS (INV_TYPE, DAT_TYPE) VALUES
     ('LOC', 'FIELDPAR'),
     ('PRB', 'FIELDPAR'),
-    ('FIL', 'FIELDPAR');
+    ('FIL', 'FIELDPAR'),
+    ('PRB', 'FIELDREP'),
+    ('FIL', 'FIELDREP');
 
 INSERT INTO GEODIN_SYS_DATTYPES (DAT_TYPE, DAT_NAME, DAT_OPT) VALUES
-    ('FIELDPAR', 'Field parameters', 0);
+    ('FIELDPAR', 'Field parameters', 0),
+    ('FIELDREP', 'Repeated readings', 0);
+
+INSERT INTO GEODIN_SYS_DATRELAT (RELAT_NAME, DAT_TYPE) VALUES
+    ('FIELDREP', 'FIELDPAR');
 
 INSERT INTO GEODIN_SYS_MESSTRS (TAB_DESC, FIELD_NAME, FIELD_TYPE, FIELD_LEN, FIELD_DEC, FIELD_CNT, FIELD_OPT, FIELD_LONG, FIELD_DIC, FIELD_GRP, FIELD_UNIT, FIELD_FMT, FIELD_DEF) VALUES
     ('FIELDPARTAB01', 'SMPNAME', 'C', 50, 0, 1, 0, 'Sample name', NULL, NULL, NULL, NULL, NULL),
     ('FIELDPARTAB01', 'SMPDATE', 'D', 8, 0, 2, 0, 'Date', NULL, NULL, NULL, NULL, NULL),
     ('FIELDPARTAB01', 'TEMP', 'N', 6, 1, 3, 0, 'Temperature', NULL, NULL, 'degC', '0.0', NULL),
     ('FIELDPARTAB01', 'PH', 'N', 5, 2, 4, 0, 'pH value', NULL, NULL, NULL, '0.00', NULL),
-    ('FIELDPARTAB01', 'COND', 'N', 8, 1, 5, 0, 'Electrical conductivity', NULL, NULL, 'uS/cm', '0.0', NULL);
+    ('FIELDPARTAB01', 'COND', 'N', 8, 1, 5, 0, 'Electrical conductivity', NULL, NULL, 'uS/cm', '0.0', NULL),
+    ('FIELDREPTAB01', 'SMPNAME', 'C', 50, 0, 1, 0, 'Reading', NULL, NULL, NULL, NULL, NULL),
+    ('FIELDREPTAB01', 'TEMP', 'N', 6, 1, 2, 0, 'Temperature', NULL, NULL, 'degC', '0.0', NULL);
 
 -- Tables of the object type ObjectBoreholeTable, GEODIN_LOC_<structure descriptor>
 

@@ -1448,7 +1448,13 @@ namespace QuareTix.GeODin.DatabaseCommunication
 
             try
             {
-                INVID.Substring(10, 3);
+                string INVTYPE = INVID.Substring(10, 3);
+                int SMPID = 0;
+                using (UniCommand command = new UniCommand("SELECT MAX(SMPID) FROM GEODIN_MES_MESREG", DatabaseConnection))
+                {
+                    object result = command.ExecuteScalar();
+                    if (result != DBNull.Value) SMPID = (int)result;
+                }
                 foreach (GeODinMeasurementRow GRow in GMeasurement.GeODinMeasurementTable)
                 {
                     if (GMeasurement.Status == ImportStatus.UPDATE)
@@ -1463,12 +1469,15 @@ namespace QuareTix.GeODin.DatabaseCommunication
                             {
                                 foreach (GeODinMeasurementRow SubMeasurementRow in SubMeasurement.GeODinMeasurementTable)
                                 {
+                                    ImportSubMeasurementRow(GRow, SubMeasurementRow, ++SMPID, INVID, INVTYPE, SubMeasurement.DATTYPE);
                                 }
                             }
                             else if (SubMeasurement.Status == ImportStatus.UPDATE)
                             {
                                 foreach (GeODinMeasurementRow SubMeasurementRow in SubMeasurement.GeODinMeasurementTable)
                                 {
+                                    if (SubMeasurementRow.Status == ImportStatus.NEW) ImportSubMeasurementRow(GRow, SubMeasurementRow, ++SMPID, INVID, INVTYPE, SubMeasurement.DATTYPE);
+                                    else if (SubMeasurementRow.Status == ImportStatus.UPDATE) UpdateMeasurementRow(DatabaseConnection, SubMeasurementRow, SubMeasurement.DATTYPE);
                                 }
                             }
                         }
@@ -1491,6 +1500,14 @@ namespace QuareTix.GeODin.DatabaseCommunication
             {
                 GMeasurement.GeODinMeasurementTable.ForEach(r => r.GeneralData.ForEach(f => f.FieldStatus = ImportStatus.IMPORTED));
             }
+        }
+
+        /// <summary>A new sub row is written under its parent row's SMPID, as ImportSubMeasurement does.</summary>
+        static void ImportSubMeasurementRow(GeODinMeasurementRow GRow, GeODinMeasurementRow SubMeasurementRow, int SMPID, string INVID, string INVTYPE, string DATTYPE)
+        {
+            if (SubMeasurementRow.Contains("PARSMPID")) SubMeasurementRow.SetValue("PARSMPID", GRow.GetValue("SMPID"));
+            else SubMeasurementRow.AddColumn("PARSMPID", GRow.GetValue("SMPID"));
+            ImportMeasurementRow(DatabaseConnection, SubMeasurementRow, SMPID, INVID, INVTYPE, DATTYPE);
         }
 
         static void UpdateMeasurementRow(UniConnection Connection, GeODinMeasurementRow Row, string DATTYPE)

@@ -152,7 +152,7 @@ namespace QuareTix.GeODin
                         {
                             foreach (var gdr in m.GeODinMeasurementTable)
                             {
-                                foreach (var gdf in gdr.GeneralData) gdf.FieldValue = ConvertToType(gdf.FieldType, gdf.FieldValue);
+                                foreach (var gdf in gdr.GeneralData.Concat(gdr.SubMeasurements.SelectMany(sm => sm.GeODinMeasurementTable).SelectMany(r => r.GeneralData))) gdf.FieldValue = ConvertToType(gdf.FieldType, gdf.FieldValue);
                             }
                         }
                     }
@@ -160,7 +160,7 @@ namespace QuareTix.GeODin
                     {
                         foreach (var gdr in m.GeODinMeasurementTable)
                         {
-                            foreach (var gdf in gdr.GeneralData) gdf.FieldValue = ConvertToType(gdf.FieldType, gdf.FieldValue);
+                            foreach (var gdf in gdr.GeneralData.Concat(gdr.SubMeasurements.SelectMany(sm => sm.GeODinMeasurementTable).SelectMany(r => r.GeneralData))) gdf.FieldValue = ConvertToType(gdf.FieldType, gdf.FieldValue);
                         }
                     }
                     foreach (GeODinGeneralObjectClass w in o.Boreholes.Concat<GeODinGeneralObjectClass>(o.Flushings).Concat(o.Backfills).Concat(o.WellCasings).Concat(o.Screens).Concat(o.SpecialFeatures).Concat(o.AdditionalInformation.SelectMany(a => a.GeODinRecords)))
