@@ -148,15 +148,8 @@ namespace QuareTix.GeODin
                     foreach (var s in o.Samples)
                     {
                         foreach (var ss in s.GeneralData) ss.FieldValue = ConvertToType(ss.FieldType, ss.FieldValue);
-                        foreach (var m in s.Measurements)
-                        {
-                            foreach (var gdr in m.GeODinMeasurementTable)
-                            {
-                                foreach (var gdf in gdr.GeneralData.Concat(gdr.SubMeasurements.SelectMany(sm => sm.GeODinMeasurementTable).SelectMany(r => r.GeneralData))) gdf.FieldValue = ConvertToType(gdf.FieldType, gdf.FieldValue);
-                            }
-                        }
                     }
-                    foreach (var m in o.Measurements.Concat(o.Screens.SelectMany(sc => sc.Measurements)))
+                    foreach (var m in o.Measurements.Concat(o.Samples.SelectMany(s => s.Measurements)).Concat(o.Screens.SelectMany(sc => sc.Measurements)))
                     {
                         foreach (var gdr in m.GeODinMeasurementTable)
                         {
