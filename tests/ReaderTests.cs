@@ -157,6 +157,33 @@ namespace QuareTix.Tests
         }
 
         [Fact]
+        public void GetAdditionalGroundDescription_ReadsTheTableItIsGiven()
+        {
+            GeODinObject gObject = ReadObject("BH1");
+            GeODinDatabase database = NewDatabase();
+            DatabaseReader.GetProjects(database);
+
+            DatabaseReader.GetAdditionalGroundDescription(database, database.Projects[0], gObject, HelperClass.ObjectTypeTables(gObject.LOCTYPE), "BHT_LDDATA");
+
+            Assert.Equal("1.2 topsoil 0", Row(Assert.Single(gObject.GroundDescriptions).LayerData[0], "DEPTHTO", "PETRO", "INTV"));
+        }
+
+        [Fact]
+        public void ReadObject_ObjectAndScreenMeasurementsOfATypeWhoseParentIsItself_AreRead()
+        {
+            using var own = new TestDatabase("stubs/GeODin/schema.sql", "stubs/GeODin/sample.sql");
+            own.Execute("INSERT INTO GEODIN_SYS_DATRELAT (RELAT_NAME, DAT_TYPE) VALUES ('FIELDPAR', 'FIELDPAR')");
+            DatabaseReader.GetProjects(own.Database);
+            GeODinProject project = own.Database.Projects.Single();
+            DatabaseReader.GetObjects(own.Database, project);
+
+            DatabaseReader.ReadObject(own.Database, project, project.Objects[0], false, TabType.WellCasings, TabType.ObjectMeasurements);
+
+            Assert.Equal(new[] { "M1", "M2", "F1-1", "F1-2" }, project.Objects[0].Measurements.Concat(project.Objects[0].Screens[0].Measurements)
+                .SelectMany(m => m.GeODinMeasurementTable).Select(r => r.GetValue("SMPNAME")));
+        }
+
+        [Fact]
         public void ReadDatabase_ReadsProjectsObjectsAndTheirTables()
         {
             GeODinDatabase database = NewDatabase();

@@ -124,6 +124,22 @@ namespace QuareTix.Tests
         }
 
         [Fact]
+        public void CompareDatabase_NewObjectsOfAStoredProjectWithoutObjects_AreNumberedFromOne()
+        {
+            using var db = new TestDatabase(Schema);
+            db.Execute("INSERT INTO LOCPRMGR (PRJ_ID, PRJ_NAME) VALUES ('NEW001', 'New project')");
+            var import = new GeODinDatabase(db.Name) { DBConnection = db.DBConnection };
+            var project = new GeODinProject("NEW001") { PRJ_NAME = "New project" };
+            // objects of a file keep the numbers of the database they were read from
+            import.Projects.Add(project);
+            project.Objects.Add(new GeODinObject { LOCTYPE = "ObjectBoreholeTable", LOCID = 7 });
+
+            DatabaseReader.CompareDatabase(import);
+
+            Assert.Equal((ImportStatus.New, 1), (project.Objects[0].Status, project.Objects[0].LOCID));
+        }
+
+        [Fact]
         public void UpdateDatabase_DeletedProject_IsRemoved()
         {
             using var db = new TestDatabase(Schema, Sample);
@@ -136,7 +152,7 @@ namespace QuareTix.Tests
         }
 
         [Fact]
-        public void UpdateDatabase_SampleItsTableRefuses_IsReportedItsRegisterRowRolledBackAndTheRestWritten()
+        public void UpdateDatabase_SampleOrMeasurementItsTableRefuses_IsReportedItsRegisterRowRolledBackAndTheRestWritten()
         {
             using var db = new TestDatabase(Schema, Sample);
             GeODinDatabase model = db.Read();
@@ -148,14 +164,55 @@ namespace QuareTix.Tests
             var borehole = new GeODinBorehole();
             borehole.AddColumn("BLBEG", 9.0);
             bh2.AddBorehole(borehole);
+            // a measurement row its table refuses is reported, and no sub row is written under it
+            GeODinMeasurementRow row = new GeODinMeasurementRow(), subRow = new GeODinMeasurementRow();
+            row.AddColumn("NOSUCHCOLUMN", "x");
+            subRow.AddColumn("SMPNAME", "M9 a");
+            var measurement = new GeODinMeasurement { DATTYPE = "FIELDPAR" };
+            measurement.GeODinMeasurementTable.Add(row);
+            row.SubMeasurements.Add(new GeODinMeasurement { DATTYPE = "FIELDREP" });
+            row.SubMeasurements[0].GeODinMeasurementTable.Add(subRow);
+            bh2.AddMeasurement(measurement);
             var errors = new List<object>();
             EventHandler<Exception> onError = (s, ex) => errors.Add(s);
             DatabaseWriter.ProcessError += onError;
             try { DatabaseWriter.UpdateDatabase(model); }
             finally { DatabaseWriter.ProcessError -= onError; }
 
-            Assert.Equal(new object[] { "SampleImportError" }, errors);
-            Assert.Equal("3 4", $"{Scalar(db, "SELECT count(*) FROM GEODIN_LOC_PRBREG")} {Scalar(db, "SELECT count(*) FROM GEODIN_LOC_BHT_BOREHOLE")}");
+            Assert.Equal(new object[] { "SampleImportError", "MeasurementImportError" }, errors);
+            Assert.Equal("3 4 8", $"{Scalar(db, "SELECT count(*) FROM GEODIN_LOC_PRBREG")} {Scalar(db, "SELECT count(*) FROM GEODIN_LOC_BHT_BOREHOLE")} {Scalar(db, "SELECT count(*) FROM GEODIN_MES_MESREG")}");
+        }
+
+        [Fact]
+        public void UpdateDatabase_RecordsThatCarryTheirIds_AreWritten_CasingsSharingARecidOnAnObjectWithoutScreensRenumbered()
+        {
+            using var db = new TestDatabase(Schema, Sample);
+            GeODinDatabase model = db.Read();
+            GeODinObject bh1 = model.Projects[0].Objects[0], bh2 = model.Projects[0].Objects[1];
+            GeODinWellCasing casing = new GeODinWellCasing { ELBEG = 0.0 }, shared = new GeODinWellCasing { ELBEG = 1.0 };
+            var screen = new GeODinScreen { ELBEG = 3.0, ELEND = 4.0 };
+            var visit = new GeODinRecord();
+            bh2.AddBorehole(new GeODinBorehole { BLBEG = 9.0 });
+            bh2.AddFlushing(new GeODinFlushing { SPBEG = 9.0 });
+            bh2.AddBackfill(new GeODinBackfill { VFBEG = 9.0 });
+            bh2.SpecialFeatures.Add(new GeODinSpecialFeature { ELCODE = "CAP", RECID = 1 });
+            bh2.AddWellCasing(casing);
+            bh2.AddWellCasing(shared);
+            shared.RECID = casing.RECID;
+            bh2.AddAdditionalInformationTable("BHT_VISITS").AddRecord(visit);
+            bh1.AddScreen(screen);
+            foreach (GeODinGeneralObjectClass record in new GeODinGeneralObjectClass[] { bh2.Boreholes[1], bh2.Flushings[0], bh2.Backfills[0], bh2.SpecialFeatures[0], casing, shared, visit, screen })
+            {
+                record.AddColumn("PRJ_ID", "DEMO01");
+                record.AddColumn("LOCID", record == screen ? 1 : 2);
+            }
+            screen.AddColumn("INVID", "DEMO010001FIL003");
+
+            Run(() => DatabaseWriter.UpdateDatabase(model));
+
+            Assert.Equal(new[] { "1,2", "1", "1", "1", "1", "1,2" }, new[] { "BOREHOLE", "FLUSHING", "BACKFILL", "SPECIAL", "VISITS", "CASING" }
+                .Select(t => Scalar(db, $"SELECT string_agg(recid::text, ',' ORDER BY recid) FROM GEODIN_LOC_BHT_{t} WHERE locid = 2").ToString()));
+            Assert.Equal(3L, Scalar(db, "SELECT count(*) FROM GEODIN_LOC_BHT_SCREEN"));
         }
 
         [Theory]
@@ -202,6 +259,28 @@ namespace QuareTix.Tests
                 DatabaseWriter.MeasurementUpdateColumn = "SMPID";
                 DatabaseWriter.MeasurementUpdateMesreg = true;
             }
+        }
+
+        [Fact]
+        public void UpdateDatabase_ChangedMeasurementRowsWithNewSubRows_WriteThemUnderTheirOwnSmpid()
+        {
+            using var db = new TestDatabase(Schema, Sample);
+            GeODinDatabase model = db.Read();
+            GeODinMeasurementRow p1 = model.Projects[0].Objects[0].Samples[0].Measurements.Single().GeODinMeasurementTable.Single();
+            GeODinMeasurement readings = p1.SubMeasurements.Single(), deeper = new GeODinMeasurement { DATTYPE = "FIELDREP" };
+            p1.SetValue("TEMP", 18.9);
+            readings.GeODinMeasurementTable[0].SetValue("TEMP", 18.3);
+            readings.GeODinMeasurementTable[0].SubMeasurements.Add(deeper);
+            foreach (var (measurement, name) in new[] { (readings, "P1-L c"), (deeper, "P1-L a1") })
+            {
+                var row = new GeODinMeasurementRow();
+                row.AddColumn("SMPNAME", name);
+                measurement.GeODinMeasurementTable.Add(row);
+            }
+
+            Run(() => DatabaseWriter.UpdateDatabase(model));
+
+            Assert.Equal("(\"P1-L a1\",7); (\"P1-L c\",3)", Rows(db, "GEODIN_MES_MESREG WHERE smpid > 8", "smpname, parsmpid"));
         }
 
         [Fact]

@@ -17,10 +17,12 @@ namespace QuareTix.GeODin
         public static string CommandToString(UniCommand command)
         {
             string retValue = command.CommandText;
+            int position = 0;
             foreach (UniParameter parameter in command.Parameters)
             {
-                // Once no '?' is left, any further parameters are skipped.
-                if (retValue.Contains("?"))
+                // Once no '?' is left, any further parameters are skipped. The search goes on
+                // behind the last inserted value, so a '?' inside a value is left as it is.
+                if (retValue.IndexOf('?', position) >= 0)
                 {
                     string replacementValue = string.Format(CultureInfo.InvariantCulture, "{0}", parameter.Value);
 
@@ -33,7 +35,9 @@ namespace QuareTix.GeODin
                         replacementValue = string.Format(CultureInfo.InvariantCulture, "'{0}'", parameter.Value ?? "null");
                     }
 
-                    retValue = retValue.Remove(retValue.IndexOf('?')) + replacementValue + retValue.Substring(retValue.IndexOf('?') + 1);
+                    int index = retValue.IndexOf('?', position);
+                    retValue = retValue.Remove(index) + replacementValue + retValue.Substring(index + 1);
+                    position = index + replacementValue.Length;
                 }
             }
 

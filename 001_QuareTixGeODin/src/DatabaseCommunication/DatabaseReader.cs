@@ -455,7 +455,7 @@ namespace QuareTix.GeODin.DatabaseCommunication
                             try
                             {
                                 uniDataAdapter.Fill(dataTable);
-                                if (dataTable.Rows.Count == 0)
+                                if (dataTable.Rows.Count == 0 && Project.Objects.TrueForAll(o => o.Status != ImportStatus.ImportStatusNew))
                                 {
                                     return;
                                 }
@@ -607,7 +607,7 @@ namespace QuareTix.GeODin.DatabaseCommunication
                 // This runs after the database pass, so numbers only start above the largest LOCID
                 // found in the database. Example: with a highest stored LOCID of 12 and two new
                 // objects, they get 13 and 14. If the first query returned no rows, the early
-                // return skips this step.
+                // return skips this step only when no object is new.
                 foreach (GeODinObject gObject in Project.Objects)
                 {
                     if (gObject.Status == ImportStatus.ImportStatusNew)
@@ -1915,7 +1915,7 @@ namespace QuareTix.GeODin.DatabaseCommunication
             DescriptionType descriptionType = DescriptionType.Manual;
             try
             {
-                dataTab = ObjectType.GetStructureDescriptorByTabTypeAndTabOpts(TabType.GroundDescription, new TabOpt[] { TabOpt.None });
+                dataTab = string.IsNullOrEmpty(StructureDescriptor) ? ObjectType.GetStructureDescriptorByTabTypeAndTabOpts(TabType.GroundDescription, new TabOpt[] { TabOpt.None }) : StructureDescriptor;
                 // Uses a null check rather than IsNullOrEmpty, so an empty descriptor goes on to
                 // the data query.
                 if (dataTab is null)
@@ -2239,7 +2239,7 @@ namespace QuareTix.GeODin.DatabaseCommunication
                     {
                         // Get all datatypes
                         foreach (string datatype in (from d in GetDataTypes(Database, investigationType)
-                                                     where string.IsNullOrEmpty(d.Item2)
+                                                     where string.IsNullOrEmpty(d.Item2) || d.Item1.Equals(d.Item2)
                                                      select d.Item1).ToList())
                         {
                             GeODinMeasurement measurement = GetMeasurement(
@@ -2376,10 +2376,10 @@ namespace QuareTix.GeODin.DatabaseCommunication
                         // get all available datatypes
                         dataTypes = GetDataTypes(Database, investigationType);
                     }
-                    // Top-level data types are those without a parent. Sub types are fetched below
-                    // under their parent and attached by PARSMPID.
+                    // Top-level data types are those without a parent or whose parent is itself. Sub
+                    // types are fetched below under their parent and attached by PARSMPID.
                     foreach (string datatype in (from d in dataTypes
-                                                 where string.IsNullOrEmpty(d.Item2)
+                                                 where string.IsNullOrEmpty(d.Item2) || d.Item1.Equals(d.Item2)
                                                  select d.Item1).ToList())
                     {
                         GeODinMeasurement measurement = GetMeasurement(

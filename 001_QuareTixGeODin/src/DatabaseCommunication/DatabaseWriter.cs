@@ -308,7 +308,7 @@ namespace QuareTix.GeODin.DatabaseCommunication
                                     {
                                         if (gWellcasing.Status == ImportStatus.NEW)
                                         {
-                                            if (geodinObject.WellCasings.FindAll(w => w.RECID == gWellcasing.RECID).Count > 1 || geodinObject.Screens.FindAll(s => s.RECID == gWellcasing.RECID).Count > 1) gWellcasing.RECID = Math.Max(geodinObject.WellCasings.Max(w => w.RECID), geodinObject.Screens.Max(s => s.RECID)) + 1;
+                                            if (geodinObject.WellCasings.FindAll(w => w.RECID == gWellcasing.RECID).Count > 1 || geodinObject.Screens.FindAll(s => s.RECID == gWellcasing.RECID).Count > 1) gWellcasing.RECID = Math.Max(geodinObject.WellCasings.Max(w => w.RECID), geodinObject.Screens.Select(s => s.RECID).DefaultIfEmpty().Max()) + 1;
                                             ImportWellcasing(Database, project, geodinObject, gWellcasing, ObjectType);
                                             gWellcasing.SetStatus(ImportStatus.IMPORTED);
                                         }
@@ -324,14 +324,14 @@ namespace QuareTix.GeODin.DatabaseCommunication
                                 {
                                     try
                                     {
-                                        string INVID = string.Format("{0}{1:D4}{2}{3:D3}", project.PRJ_ID, geodinObject.LOCID, InvestigationTypeWellScreen, gScreen.SCID);
                                         if (gScreen.Status == ImportStatus.NEW)
                                         {
-                                            if (geodinObject.WellCasings.FindAll(w => w.RECID == gScreen.RECID).Count > 1 || geodinObject.Screens.FindAll(s => s.RECID == gScreen.RECID).Count > 1) gScreen.RECID = Math.Max(geodinObject.WellCasings.Max(w => w.RECID), geodinObject.Screens.Max(s => s.RECID)) + 1;
+                                            if (geodinObject.WellCasings.FindAll(w => w.RECID == gScreen.RECID).Count > 1 || geodinObject.Screens.FindAll(s => s.RECID == gScreen.RECID).Count > 1) gScreen.RECID = Math.Max(geodinObject.WellCasings.Select(w => w.RECID).DefaultIfEmpty().Max(), geodinObject.Screens.Max(s => s.RECID)) + 1;
                                             if (geodinObject.Screens.FindAll(s => s.SCID == gScreen.SCID).Count > 1) gScreen.SCID = geodinObject.Screens.Max(s => s.SCID) + 1;
                                             ImportScreen(Database, project, geodinObject, gScreen, ObjectType);
                                             gScreen.SetStatus(ImportStatus.IMPORTED);
                                         }
+                                        string INVID = string.Format("{0}{1:D4}{2}{3:D3}", project.PRJ_ID, geodinObject.LOCID, InvestigationTypeWellScreen, gScreen.SCID);
                                         foreach (QuareTix.GeODin.StructureClasses.GeODinMeasurement screenMeasurement in gScreen.Measurements)
                                         {
                                             if (screenMeasurement.GeODinMeasurementTable.Count > 0)
@@ -1229,6 +1229,7 @@ namespace QuareTix.GeODin.DatabaseCommunication
                     else if (GRow.Status == ImportStatus.UPDATE)
                     {
                         UpdateMeasurementRow(DatabaseConnection, GRow, GMeasurement.DATTYPE);
+                        tmpSMPID = (int)GRow.GetValue("SMPID");
                     }
                     else if (GRow.Status == ImportStatus.IMPORTED)
                     {
@@ -1276,7 +1277,7 @@ namespace QuareTix.GeODin.DatabaseCommunication
                     {
                         UpdateMeasurementRow(DatabaseConnection, gmRow, gMeasurement.DATTYPE);
                     }
-                    ImportSubMeasurement(gmRow, ref SMPID, SMPID, INVID, INVTYPE);
+                    ImportSubMeasurement(gmRow, ref SMPID, (int)gmRow.GetValue("SMPID"), INVID, INVTYPE);
                 }
             }
         }
@@ -1358,7 +1359,7 @@ namespace QuareTix.GeODin.DatabaseCommunication
                             Console.WriteLine("Rollback Exception Type: {0}", Exc.GetType());
                             Console.WriteLine("  Message: {0}", Exc.Message);
                         }
-                        ProcessError?.Invoke("ImportMeasurement", new Exception(string.Format(CultureInfo.InvariantCulture, Language.Language.GetText("statusMeasurementUnableImport"), INVTYPE, DATTYPE), new Exception(DBHelper.CommandToString(command), Ex)));
+                        throw new Exception(string.Format(CultureInfo.InvariantCulture, Language.Language.GetText("statusMeasurementUnableImport"), INVTYPE, DATTYPE), new Exception(DBHelper.CommandToString(command), Ex));
                     }
                     command.Parameters.Clear();
                 }
@@ -1602,12 +1603,12 @@ namespace QuareTix.GeODin.DatabaseCommunication
             using (UniCommand command = new UniCommand())
             {
                 command.Connection = DatabaseConnection;
+                if (GBorehole.Contains("PRJ_ID")) GBorehole.DeleteColumn("PRJ_ID");
+                if (GBorehole.Contains("LOCID")) GBorehole.DeleteColumn("LOCID");
                 command.CommandText = string.Format(CultureInfo.InvariantCulture, "INSERT INTO GEODIN_LOC_{0} (PRJ_ID, LOCID, {1}) VALUES (?, ?, {2})", StructureDescriptorBH, string.Join(", ", GBorehole.GetColumns()), string.Join(", ", Enumerable.Repeat("?", GBorehole.GetColumns().Count)));
                 command.Parameters.Add("PRJ_ID", GProject.PRJ_ID);
                 command.Parameters.Add("LOCID", GObject.LOCID);
 
-                if (GBorehole.Contains("PRJ_ID")) GBorehole.DeleteColumn("PRJ_ID");
-                if (GBorehole.Contains("LOCID")) GBorehole.DeleteColumn("LOCID");
                 foreach (string col in GBorehole.GetColumns())
                 {
                     object value = GBorehole.GetValue(col) ?? DBNull.Value;
@@ -1639,11 +1640,11 @@ namespace QuareTix.GeODin.DatabaseCommunication
             using (UniCommand command = new UniCommand())
             {
                 command.Connection = DatabaseConnection;
+                if (GFlushing.Contains("PRJ_ID")) GFlushing.DeleteColumn("PRJ_ID");
+                if (GFlushing.Contains("LOCID")) GFlushing.DeleteColumn("LOCID");
                 command.CommandText = string.Format(CultureInfo.InvariantCulture, "INSERT INTO GEODIN_LOC_{0} (PRJ_ID, LOCID, {1}) VALUES (?, ?, {2})", StructureDescriptorBH, string.Join(", ", GFlushing.GetColumns()), string.Join(", ", Enumerable.Repeat("?", GFlushing.GetColumns().Count)));
                 command.Parameters.Add("PRJ_ID", GProject.PRJ_ID);
                 command.Parameters.Add("LOCID", GObject.LOCID);
-                if (GFlushing.Contains("PRJ_ID")) GFlushing.DeleteColumn("PRJ_ID");
-                if (GFlushing.Contains("LOCID")) GFlushing.DeleteColumn("LOCID");
                 foreach (string col in GFlushing.GetColumns())
                 {
                     object value = GFlushing.GetValue(col) ?? DBNull.Value;
@@ -1675,11 +1676,11 @@ namespace QuareTix.GeODin.DatabaseCommunication
             using (UniCommand command = new UniCommand())
             {
                 command.Connection = DatabaseConnection;
+                if (GBackfill.Contains("PRJ_ID")) GBackfill.DeleteColumn("PRJ_ID");
+                if (GBackfill.Contains("LOCID")) GBackfill.DeleteColumn("LOCID");
                 command.CommandText = string.Format(CultureInfo.InvariantCulture, "INSERT INTO GEODIN_LOC_{0} (PRJ_ID, LOCID, {1}) VALUES (?, ?, {2})", StructureDescriptorBH, string.Join(", ", GBackfill.GetColumns()), string.Join(", ", Enumerable.Repeat("?", GBackfill.GetColumns().Count)));
                 command.Parameters.Add("PRJ_ID", GProject.PRJ_ID);
                 command.Parameters.Add("LOCID", GObject.LOCID);
-                if (GBackfill.Contains("PRJ_ID")) GBackfill.DeleteColumn("PRJ_ID");
-                if (GBackfill.Contains("LOCID")) GBackfill.DeleteColumn("LOCID");
                 foreach (string col in GBackfill.GetColumns())
                 {
                     object value = GBackfill.GetValue(col) ?? DBNull.Value;
@@ -1711,11 +1712,11 @@ namespace QuareTix.GeODin.DatabaseCommunication
             using (UniCommand command = new UniCommand())
             {
                 command.Connection = DatabaseConnection;
+                if (GSpecialFeature.Contains("PRJ_ID")) GSpecialFeature.DeleteColumn("PRJ_ID");
+                if (GSpecialFeature.Contains("LOCID")) GSpecialFeature.DeleteColumn("LOCID");
                 command.CommandText = string.Format(CultureInfo.InvariantCulture, "INSERT INTO GEODIN_LOC_{0} (PRJ_ID, LOCID, {1}) VALUES (?, ?, {2})", StructureDescriptorBH, string.Join(", ", GSpecialFeature.GetColumns()), string.Join(", ", Enumerable.Repeat("?", GSpecialFeature.GetColumns().Count)));
                 command.Parameters.Add("PRJ_ID", GProject.PRJ_ID);
                 command.Parameters.Add("LOCID", GObject.LOCID);
-                if (GSpecialFeature.Contains("PRJ_ID")) GSpecialFeature.DeleteColumn("PRJ_ID");
-                if (GSpecialFeature.Contains("LOCID")) GSpecialFeature.DeleteColumn("LOCID");
                 foreach (string col in GSpecialFeature.GetColumns())
                 {
                     object value = GSpecialFeature.GetValue(col) ?? DBNull.Value;
@@ -1749,11 +1750,11 @@ namespace QuareTix.GeODin.DatabaseCommunication
             using (UniCommand command = new UniCommand())
             {
                 command.Connection = DatabaseConnection;
+                if (GAdditionalInformation.Contains("PRJ_ID")) GAdditionalInformation.DeleteColumn("PRJ_ID");
+                if (GAdditionalInformation.Contains("LOCID")) GAdditionalInformation.DeleteColumn("LOCID");
                 command.CommandText = string.Format(CultureInfo.InvariantCulture, "INSERT INTO GEODIN_LOC_{0} (PRJ_ID, LOCID, {1}) VALUES (?, ?, {2})", StructureDescriptor, string.Join(", ", GAdditionalInformation.GetColumns()), string.Join(", ", Enumerable.Repeat("?", GAdditionalInformation.GetColumns().Count)));
                 command.Parameters.Add("PRJ_ID", GProject.PRJ_ID);
                 command.Parameters.Add("LOCID", GObject.LOCID);
-                if (GAdditionalInformation.Contains("PRJ_ID")) GAdditionalInformation.DeleteColumn("PRJ_ID");
-                if (GAdditionalInformation.Contains("LOCID")) GAdditionalInformation.DeleteColumn("LOCID");
                 foreach (string col in GAdditionalInformation.GetColumns())
                 {
                     object value = GAdditionalInformation.GetValue(col) ?? DBNull.Value;
@@ -1785,11 +1786,11 @@ namespace QuareTix.GeODin.DatabaseCommunication
             using (UniCommand command = new UniCommand())
             {
                 command.Connection = DatabaseConnection;
+                if (GWellcasing.Contains("PRJ_ID")) GWellcasing.DeleteColumn("PRJ_ID");
+                if (GWellcasing.Contains("LOCID")) GWellcasing.DeleteColumn("LOCID");
                 command.CommandText = string.Format(CultureInfo.InvariantCulture, "INSERT INTO GEODIN_LOC_{0} (PRJ_ID, LOCID, {1}) VALUES (?, ?, {2})", StructureDescriptorWellcasing, string.Join(", ", GWellcasing.GetColumns()), string.Join(", ", Enumerable.Repeat("?", GWellcasing.GetColumns().Count)));
                 command.Parameters.Add("PRJ_ID", GProject.PRJ_ID);
                 command.Parameters.Add("LOCID", GObject.LOCID);
-                if (GWellcasing.Contains("PRJ_ID")) GWellcasing.DeleteColumn("PRJ_ID");
-                if (GWellcasing.Contains("LOCID")) GWellcasing.DeleteColumn("LOCID");
                 foreach (string col in GWellcasing.GetColumns())
                 {
                     object value = GWellcasing.GetValue(col) ?? DBNull.Value;
@@ -1829,14 +1830,14 @@ namespace QuareTix.GeODin.DatabaseCommunication
                     command.Transaction = transaction;
 
                     //WELLCASING
+                    if (GScreen.Contains("PRJ_ID")) GScreen.DeleteColumn("PRJ_ID");
+                    if (GScreen.Contains("LOCID")) GScreen.DeleteColumn("LOCID");
+                    if (GScreen.Contains("INVID")) GScreen.DeleteColumn("INVID");
                     command.CommandText = string.Format(CultureInfo.InvariantCulture, "INSERT INTO GEODIN_LOC_{0} (PRJ_ID, LOCID, INVID, {1}) VALUES (?, ?, ?, {2})", StructureDescriptorWellcasing, string.Join(", ", GScreen.GetColumns()), string.Join(", ", Enumerable.Repeat("?", GScreen.GetColumns().Count)));
                     command.Parameters.Add("PRJ_ID", GProject.PRJ_ID);
                     command.Parameters.Add("LOCID", GObject.LOCID);
                     command.Parameters.Add("INVID", INVID);
 
-                    if (GScreen.Contains("PRJ_ID")) GScreen.DeleteColumn("PRJ_ID");
-                    if (GScreen.Contains("LOCID")) GScreen.DeleteColumn("LOCID");
-                    if (GScreen.Contains("INVID")) GScreen.DeleteColumn("INVID");
                     foreach (string col in GScreen.GetColumns())
                     {
                         object value = GScreen.GetValue(col) ?? DBNull.Value;
