@@ -106,7 +106,7 @@ namespace ExportGeODinML
         {
             this.Resources.Clear();
             ResourceDictionary dict = new ResourceDictionary();
-            dict.Source = new Uri("pack://application:,,,/ExportGeODinML;component/Resources/StringResources.de-DE.xaml");
+            dict.Source = new Uri(ConfigurationModel.CultureTag == "de-DE" ? "pack://application:,,,/ExportGeODinML;component/Resources/StringResources.de-DE.xaml" : "pack://application:,,,/ExportGeODinML;component/Resources/StringResources.xaml");
             this.Resources = dict;
         }
 

@@ -31,8 +31,8 @@ namespace ExportGeODinML.Pages
 				languageResource.Source = new Uri("pack://application:,,,/ExportGeODinML;component/Resources/StringResources.xaml");
 			}
 
-			// Each call appends another dictionary. Later merged dictionaries take precedence, so
-			// the language set last applies.
+			// The dictionary of the language set before is replaced, so each page holds one.
+			this.Resources.MergedDictionaries.Clear();
 			this.Resources.MergedDictionaries.Add(languageResource);
 		}
 	}
