@@ -39,6 +39,10 @@ namespace QuareTix.Tests
             "Provider=Oracle;Data Source=(DESCRIPTION=(HOST=ora1)(SID=GIS));Port=;User=SDE;Password=sde;Direct=False;Unicode=true")]
         [InlineData("Parse3", "DriverID=ORA;Database=SDE/sde@ROCK",
             "Provider=Oracle;Server=ROCK;Port=;User=SDE;Password=sde;Direct=False;Unicode=true")]
+        [InlineData("Parse", "FIREDACConnection=DriverID=PG;Database=geodin;User_Name=geo;Password=p=w;Server=dbhost;Port=5433;",
+            "Provider=PostgreSQL;Data Source=dbhost;Port=5433;User ID=geo;Password=p=w;Database=geodin")]
+        [InlineData("Parse2", "Connection=DriverID=MSSQL;Database=geodin;Server=sql1;User_Name=sa;Password==pw=;",
+            "Provider=SQL Server;Data Source=sql1;User ID=sa;Password==pw=;Database=geodin")]
         public void Parse_HostForms_GiveConnectionString(string method, string text, string expected)
         {
             Assert.Equal(expected, Parse(method, text).ConnectionString);

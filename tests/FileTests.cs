@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using Newtonsoft.Json;
 using QuareTix.GeODin;
 using QuareTix.GeODin.DatabaseCommunication;
 using QuareTix.GeODin.StructureClasses;
@@ -73,6 +74,25 @@ namespace QuareTix.Tests
             {
                 File.Delete(file);
             }
+        }
+
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void NullAndBinaryFields_SavedAndLoadedTwice_KeepNameAndValue(bool json)
+        {
+            var project = new GeODinProject("P00001");
+            project.AddColumn("REMARK", (object)null);
+            project.AddColumn("DATA", typeof(byte[]), GroundLayerXML.Compress("Kies ≥ 2 mm", "DATA"));
+            var database = new GeODinDatabase("db");
+            database.AddProject(project);
+
+            for (int i = 0; i < 2; i++)
+                database = json ? HelperClass.DeserializeJSON(JsonConvert.SerializeObject(database)) : HelperClass.DeserializeXML(HelperClass.SerializeGeODin(database));
+
+            project = database.Projects.Single();
+            Assert.Null(project.GetValue("remark"));
+            Assert.Equal("Kies ≥ 2 mm", GroundLayerXML.GetDataString((byte[])project.GetValue("data")));
         }
     }
 }

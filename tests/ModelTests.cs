@@ -146,6 +146,23 @@ namespace QuareTix.Tests
             Assert.Equal((4, 3), (sc1.RECID, sc1.SERNO));
         }
 
+        [Fact]
+        public void AddPRJ_ID_ProjectWithoutId_TakesIt()
+        {
+            var project = new GeODinProject();
+            project.AddPRJ_ID("demo01");
+            Assert.Equal("DEMO01", project.PRJ_ID);
+        }
+
+        [Fact]
+        public void AddSubLayerData_FirstOfItsLayer_CountsFromOneAndKeepsNoInterval()
+        {
+            var description = new GeODinGroundDescription() { DType = DescriptionType.TITLE, INTV = null };
+            var layer = new GeODinLayerData();
+            description.AddSubLayerData(layer, 1);
+            Assert.Equal((1, (int?)null), (layer.LAYERCNTR, layer.INTV));
+        }
+
         static GeODinMeasurement Measurement(string type, params int[] values)
         {
             var m = new GeODinMeasurement() { DATTYPE = type };

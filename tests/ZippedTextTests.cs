@@ -1,5 +1,9 @@
+using System;
+using System.IO;
 using System.Linq;
+using System.Xml.Serialization;
 using QuareTix.GeODin;
+using QuareTix.GeODin.StructureClasses;
 using Xunit;
 
 namespace QuareTix.Tests
@@ -28,6 +32,27 @@ namespace QuareTix.Tests
             sequence.WriteDataString("0.0;12\n0.5;17 Gerölle ≥ 2 mm", "SNDDATA");
 
             Assert.Equal("0.0;12\n0.5;17 Gerölle ≥ 2 mm", sequence.GetDataString());
+        }
+
+        [Theory]
+        [InlineData(typeof(GeODinGeneralDataField))]
+        [InlineData(typeof(GeODinMeasurementData))]
+        [InlineData(typeof(GeODinRecordData))]
+        public void ByteField_SavedAndLoadedTwice_KeepsZippedText(Type type)
+        {
+            var serializer = new XmlSerializer(type);
+            dynamic field = Activator.CreateInstance(type);
+            field.FieldName = "SNDDATA";
+            field.FieldType = typeof(byte[]);
+            field.FieldValue = GroundLayerXML.Compress("0.0;12 Gerölle", "SNDDATA");
+            for (int i = 0; i < 2; i++)
+            {
+                var text = new StringWriter();
+                serializer.Serialize(text, (object)field);
+                field = serializer.Deserialize(new StringReader(text.ToString()));
+            }
+
+            Assert.Equal("0.0;12 Gerölle", GroundLayerXML.GetDataString((byte[])field.FieldValue));
         }
     }
 }

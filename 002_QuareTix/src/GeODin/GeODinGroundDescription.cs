@@ -152,7 +152,7 @@ namespace QuareTix.GeODin
         }
         /// <summary>
         /// Adds a sub-layer under layerID. Without layerCNTR it takes one above the highest counter
-        /// in that layer, e.g. 0, 1 gives 2.
+        /// in that layer, e.g. 0, 1 gives 2; a layer without entries gives 1.
         /// </summary>
         public void AddSubLayerData(GeODinLayerData subLayer, int layerID, int? layerCNTR = null)
         {
@@ -162,7 +162,7 @@ namespace QuareTix.GeODin
                 if (DType == DescriptionType.TITLE) subLayer.INTV = this.INTV;
                 subLayer.LAYERID = layerID;
                 if (layerCNTR.HasValue) subLayer.LAYERCNTR = layerCNTR.Value;
-                else subLayer.LAYERCNTR = LayerData.FindAll(ld => ld.LAYERID == layerID).Max(s => s.LAYERCNTR) + 1;
+                else subLayer.LAYERCNTR = LayerData.FindAll(ld => ld.LAYERID == layerID).Select(s => s.LAYERCNTR).DefaultIfEmpty().Max() + 1;
                 LayerData.Add(subLayer);
             }
         }

@@ -18,15 +18,16 @@ namespace QuareTix.GeODin
         {
             get
             {
-                // Convert.ToInt32 turns a null column value into 0, so this getter never returns
-                // null despite the nullable type.
-                return Convert.ToInt32(GetValue("INTV"));
+                // A null column value gives null, not 0 as Convert.ToInt32 would.
+                object value = GetValue("INTV");
+                if (value == null) return null;
+                return Convert.ToInt32(value);
             }
             set
             {
                 try
                 {
-                    // A null assigned here is stored as null but read back as 0.
+                    // A null assigned here is stored as null and read back as null.
                     SetValue("INTV", value);
                 }
                 catch (ColumnNotExistsException)

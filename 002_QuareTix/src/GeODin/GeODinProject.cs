@@ -367,9 +367,9 @@ namespace QuareTix.GeODin
             if (null == ProjectID) { throw new Exception("Expected length of PRJ_ID are six characters."); }
 
 #if NET35 || NET40
-            if (string.IsNullOrEmpty(this.PRJ_ID) && ProjectID.Length == 6 && ProjectID.All(char.IsLetterOrDigit))
+            if (!this.Contains("PRJ_ID") && ProjectID.Length == 6 && ProjectID.All(char.IsLetterOrDigit))
 #else
-            if (string.IsNullOrEmpty(this.PRJ_ID) && ProjectID.Length == 6 && ProjectID.All(c => char.IsLetterOrDigit(c)))
+            if (!this.Contains("PRJ_ID") && ProjectID.Length == 6 && ProjectID.All(c => char.IsLetterOrDigit(c)))
 #endif
             {
                 this.PRJ_ID = ProjectID.ToUpperInvariant();

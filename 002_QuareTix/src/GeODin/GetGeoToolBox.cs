@@ -169,7 +169,8 @@ namespace QuareTix.GeODin
         /// <summary>
         /// Numbers and dates use the invariant culture so that values parse the same way on any
         /// machine locale. A failure is rethrown with the type and value in the message and the
-        /// original as inner exception. Unlisted types and null values pass through unchanged.
+        /// original as inner exception. Binary text is zipped again, as the XML setter does. Unlisted
+        /// types and null values pass through unchanged.
         /// </summary>
         static object ConvertToType(Type vType, object value)
         {
@@ -187,6 +188,8 @@ namespace QuareTix.GeODin
                     return Convert.ToDouble(value, CultureInfo.InvariantCulture);
                 else if (vType == typeof(DateTime))
                     return Convert.ToDateTime(value, CultureInfo.InvariantCulture);
+                else if (vType == typeof(byte[]))
+                    return GroundLayerXML.Compress((string)value, "zipEntryName");
                 else
                     return value;
             }

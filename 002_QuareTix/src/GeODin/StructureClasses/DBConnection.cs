@@ -124,16 +124,15 @@ namespace QuareTix.GeODin.StructureClasses
 				}
 
 				var connStrings = new Dictionary<string, string>();
-				// An empty or unmatched input yields one empty item, which has no '=' and throws
-				// IndexOutOfRangeException below.
-				var splitted = firstMatch["keyValue"].Value.Split(';');
+				// A trailing ';' is dropped; an empty or unmatched input yields one empty item, which
+				// has no '=' and throws IndexOutOfRangeException below.
+				var splitted = firstMatch["keyValue"].Value.TrimEnd(';').Split(';');
 
 				foreach (var item in splitted)
 				{
-					// Only the text between the first and second '=' is kept as value, so a value
-					// containing '=' is cut; a repeated key throws ArgumentException, and a
-					// trailing ';' leaves an empty item that throws.
-					connStrings.Add(item.Split('=')[0].ToUpperInvariant(), item.Split('=')[1]);
+					// Everything after the first '=' is kept as value, so a value may contain '=';
+					// a repeated key throws ArgumentException.
+					connStrings.Add(item.Split('=')[0].ToUpperInvariant(), item.Split(new[] { '=' }, 2)[1]);
 				}
 
 				// A descriptor that is neither ADO nor FireDAC returns a connection with only
@@ -320,11 +319,11 @@ namespace QuareTix.GeODin.StructureClasses
 				Regex re = new Regex(@"^(Connection)=(?<keyValue>.+)", RegexOptions.IgnoreCase);
 				var firstMatch = re.Match(GeODinConnectionString).Groups;
 				var connStrings = new Dictionary<string, string>();
-				var splitted = firstMatch["keyValue"].Value.Split(';');
+				var splitted = firstMatch["keyValue"].Value.TrimEnd(';').Split(';');
 
 				foreach (var item in splitted)
 				{
-					connStrings.Add(item.Split('=')[0].ToUpperInvariant(), item.Split('=')[1]);
+					connStrings.Add(item.Split('=')[0].ToUpperInvariant(), item.Split(new[] { '=' }, 2)[1]);
 				}
 				var provider = connStrings["DRIVERID"].ToUpperInvariant();
 				switch (provider)

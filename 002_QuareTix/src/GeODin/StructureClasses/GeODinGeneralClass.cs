@@ -183,8 +183,7 @@ namespace QuareTix.GeODin.StructureClasses
             }
         }
         /// <summary>
-        /// A null value leaves FieldType null, and serializing that field then fails when its type
-        /// name is read.
+        /// A null value leaves FieldType null, and that field is then written without a type name.
         /// </summary>
         public virtual void AddColumn(string ColumnName, object ColumnValue)
         {
@@ -342,8 +341,8 @@ namespace QuareTix.GeODin.StructureClasses
                     return ((DateTime)FieldValue).ToString(CultureInfo.InvariantCulture);
                 }
 
-                // Binary values are treated as a zip archive, and the text of its first entry is
-                // written out.
+                // Binary values are treated as a zip archive, and the UTF-8 text of its first entry
+                // is written out.
                 if (FieldType == typeof(byte[]))
                 {
                     return GetDataString((byte[])FieldValue);
@@ -386,12 +385,10 @@ namespace QuareTix.GeODin.StructureClasses
                     return;
                 }
 
-                // Bytes read back are the ASCII text itself, not the zip archive, so writing and
-                // reading a byte[] field does not give back the original bytes.
+                // The text read back is zipped again as one UTF-8 entry, as the getter reads it.
                 if (FieldType == typeof(byte[]))
                 {
-                    System.Text.ASCIIEncoding asen = new System.Text.ASCIIEncoding();
-                    FieldValue = asen.GetBytes(value);
+                    FieldValue = GroundLayerXML.Compress(value, "zipEntryName");
                     return;
                 }
 
@@ -406,7 +403,7 @@ namespace QuareTix.GeODin.StructureClasses
         }
         /// <summary>
         /// Type.GetType on a full name finds core types such as System.Double; types outside
-        /// mscorlib and this assembly come back null.
+        /// mscorlib and this assembly come back null, as does a field without a type.
         /// </summary>
         [JsonProperty("FieldType")]
         [XmlAttribute(AttributeName = "FieldType")]
@@ -414,16 +411,16 @@ namespace QuareTix.GeODin.StructureClasses
         {
             get
             {
-                return FieldType.FullName;
+                return FieldType?.FullName;
             }
             set
             {
-                FieldType = System.Type.GetType(value);
+                FieldType = value == null ? null : System.Type.GetType(value);
             }
         }
         /// <summary>
-        /// No property here is named FieldValue or FieldName, so neither serializer calls these
-        /// methods.
+        /// No property here is named FieldValue, so neither serializer calls the first method; the
+        /// name is written whenever it is set, a field with a null value included.
         /// </summary>
         public bool ShouldSerializeFieldValue()
         {
@@ -431,7 +428,7 @@ namespace QuareTix.GeODin.StructureClasses
         }
         public bool ShouldSerializeFieldName()
         {
-            return FieldValue != null;
+            return FieldName != null;
         }
         public GeODinGeneralDataField()
         {
@@ -455,7 +452,7 @@ namespace QuareTix.GeODin.StructureClasses
                     throw new Exception("Invalid read: " + JustRead);
                 }
 
-                SNDDATAString = System.Text.Encoding.ASCII.GetString(Data);
+                SNDDATAString = System.Text.Encoding.UTF8.GetString(Data);
             }
             return SNDDATAString;
         }

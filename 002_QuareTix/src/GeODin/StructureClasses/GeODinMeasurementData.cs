@@ -54,7 +54,7 @@ namespace QuareTix.GeODin.StructureClasses
                 if (FieldType == typeof(DateTime))
                     return ((DateTime)FieldValue).ToString(System.Globalization.CultureInfo.InvariantCulture);
 
-                // Byte arrays are taken as a zip archive and written as the ASCII text of the
+                // Byte arrays are taken as a zip archive and written as the UTF-8 text of the
                 // first entry.
                 if (FieldType == typeof(byte[]))
                     return GetDataString((byte[])FieldValue);
@@ -99,12 +99,10 @@ namespace QuareTix.GeODin.StructureClasses
                     return;
                 }
 
-                // Bytes are rebuilt straight from the ASCII text and not zipped again, so a
-                // written and re-read byte field is not the same archive.
+                // The text is zipped again as one UTF-8 entry, as the getter reads it.
                 if (FieldType == typeof(byte[]))
                 {
-                    var encoding = new System.Text.ASCIIEncoding();
-                    FieldValue = encoding.GetBytes(value);
+                    FieldValue = GroundLayerXML.Compress(value, "zipEntryName");
                     return;
                 }
 
@@ -179,7 +177,7 @@ namespace QuareTix.GeODin.StructureClasses
                 if (size != zipEntry.Size)
                     throw new Exception(@"Invalid read: " + size);
 
-                text = System.Text.Encoding.ASCII.GetString(Data);
+                text = System.Text.Encoding.UTF8.GetString(Data);
             }
 
             return text;

@@ -53,7 +53,7 @@ namespace QuareTix.GeODin.StructureClasses
                 if (FieldType == typeof(DateTime))
                     return ((DateTime)FieldValue).ToString(System.Globalization.CultureInfo.InvariantCulture);
 
-                // Byte arrays are taken as a zip archive and written as the ASCII text of the
+                // Byte arrays are taken as a zip archive and written as the UTF-8 text of the
                 // first entry.
                 if (FieldType == typeof(byte[]))
                     return GetDataString((byte[])FieldValue);
@@ -98,11 +98,10 @@ namespace QuareTix.GeODin.StructureClasses
                     return;
                 }
 
-                // Bytes are rebuilt straight from the ASCII text and not zipped again.
+                // The text is zipped again as one UTF-8 entry, as the getter reads it.
                 if (FieldType == typeof(byte[]))
                 {
-                    var encoding = new System.Text.ASCIIEncoding();
-                    FieldValue = encoding.GetBytes(value);
+                    FieldValue = GroundLayerXML.Compress(value, "zipEntryName");
                     return;
                 }
 
@@ -177,7 +176,7 @@ namespace QuareTix.GeODin.StructureClasses
                 if (size != zipEntry.Size)
                     throw new Exception(@"Invalid read: " + size);
 
-                text = System.Text.Encoding.ASCII.GetString(Data);
+                text = System.Text.Encoding.UTF8.GetString(Data);
             }
 
             return text;
