@@ -552,9 +552,9 @@ namespace QuareTix.GeODin
             if (Screen != null)
             {
                 Screen.RECID = (WellCasings.Count + Screens.Count == 0) ? 1 : Math.Max(WellCasings.Count == 0 ? 0 : WellCasings.Max(s => s.RECID), Screens.Count == 0 ? 0 : Screens.Max(s => s.RECID)) + 1;
-                // SCID is taken from the highest screen RECID, not from the highest SCID. Because
-                // RECID is shared with well casings, SCID can skip numbers.
-                Screen.SCID = Screens.Count == 0 ? 1 : Screens.Max(s => s.RECID) + 1;
+                // SCID is one above the highest screen SCID; RECID, shared with well casings, would
+                // skip numbers.
+                Screen.SCID = Screens.Count == 0 ? 1 : Screens.Max(s => s.SCID) + 1;
                 Screen.SERNO = Screens.Count == 0 ? 1 : Screens.Max(s => s.SERNO) + 1;
                 Screens.Add(Screen);
             }
@@ -569,7 +569,7 @@ namespace QuareTix.GeODin
             if (Screen != null)
             {
                 Screen.RECID = (WellCasings.Count + Screens.Count == 0) ? 1 : Math.Max(WellCasings.Count == 0 ? 0 : WellCasings.Max(s => s.RECID), Screens.Count == 0 ? 0 : Screens.Max(s => s.RECID)) + 1;
-                Screen.SCID = Screens.Count == 0 ? 1 : Screens.Max(s => s.RECID) + 1;
+                Screen.SCID = Screens.Count == 0 ? 1 : Screens.Max(s => s.SCID) + 1;
                 Screen.SERNO = Screens.Count == 0 ? 1 : Screens.Max(s => s.SERNO) + 1;
             }
         }

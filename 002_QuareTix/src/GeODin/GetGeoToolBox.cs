@@ -68,16 +68,16 @@ namespace QuareTix.GeODin
         {
             XmlSerializer x = new XmlSerializer(typeof(GeODinDatabase));
 
-            // FileMode.Create overwrites an existing file. The streams are not in using blocks, so
-            // an exception in Serialize leaves the file open.
-            FileStream fs = new FileStream(filePath, FileMode.Create);
+            // FileMode.Create overwrites an existing file. The streams are released by their using
+            // declarations, also when Serialize throws.
+            using FileStream fs = new FileStream(filePath, FileMode.Create);
             XmlWriterSettings settings = new XmlWriterSettings()
             {
                 OmitXmlDeclaration = false,
                 Indent = true,
             };
 
-            XmlWriter w = XmlWriter.Create(fs, settings);
+            using XmlWriter w = XmlWriter.Create(fs, settings);
             x.Serialize(w, db);
             w.Close();
             fs.Close();

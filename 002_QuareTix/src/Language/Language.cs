@@ -101,7 +101,7 @@ namespace QuareTix.Language
                     {"statusSpecialFeatureImported", "Sondereinbau von Tiefe {0} bis {1} wurde importiert." },
                     {"statusSpecialFeatureUnableImport", "Sondereinbau von Tiefe {0} bis {1} konnte nicht in {2} importiert werden." },
                     {"statusAdditionalImported", "{0} wurde importiert." },
-                    {"statusAdditionalUnableImport", "Unable to import {0}." },
+                    {"statusAdditionalUnableImport", "{0} konnte nicht importiert werden." },
                     {"statusWellcasingImported", "Brunnenausbau von Tiefe {0} bis {1} wurde importiert." },
                     {"statusWellcasingUnableImport", "Brunnenausbau von Tiefe {0} bis {1} wurde konnte nicht in {2} importiert werden." },
                     {"statusMeasurementImported", "Messwert für den Datentyp {1} in Untersuchungstyp {0} importiert." },

@@ -46,12 +46,12 @@ namespace QuareTix.GeODin.StructureClasses
                 if (statusValues.Contains(ImportStatus.Changed) || statusValues.Count > 1)
                     return ImportStatus.Changed;
 
-                // With no rows the list is empty and All() holds, so an empty measurement reports
-                // Deleted.
-                if (statusValues.All(status => status == ImportStatus.Deleted))
+                // Here at most one status is left; with no rows the list is empty, so an empty
+                // measurement reports Unchanged.
+                if (statusValues.Contains(ImportStatus.Deleted))
                     return ImportStatus.Deleted;
 
-                if (statusValues.All(status => status == ImportStatus.New))
+                if (statusValues.Contains(ImportStatus.New))
                     return ImportStatus.New;
 
                 return ImportStatus.Unchanged;
