@@ -18,9 +18,9 @@ namespace QuareTix.GeODin
         {
             get
             {
-                // A null column value gives null, not 0 as Convert.ToInt32 would.
+                // A null or DBNull column value gives null, not 0 as Convert.ToInt32 would.
                 object value = GetValue("INTV");
-                if (value == null) return null;
+                if (value == null || value == DBNull.Value) return null;
                 return Convert.ToInt32(value);
             }
             set

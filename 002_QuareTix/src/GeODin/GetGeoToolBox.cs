@@ -188,8 +188,8 @@ namespace QuareTix.GeODin
                     return Convert.ToDouble(value, CultureInfo.InvariantCulture);
                 else if (vType == typeof(DateTime))
                     return Convert.ToDateTime(value, CultureInfo.InvariantCulture);
-                else if (vType == typeof(byte[]))
-                    return GroundLayerXML.Compress((string)value, "zipEntryName");
+                else if (vType == typeof(byte[]) && value is string text)
+                    return GroundLayerXML.Compress(text, "zipEntryName");
                 else
                     return value;
             }
