@@ -22,7 +22,8 @@ namespace QuareTix.GeODin
             {
                 // Once no '?' is left, any further parameters are skipped. The search goes on
                 // behind the last inserted value, so a '?' inside a value is left as it is.
-                if (retValue.IndexOf('?', position) >= 0)
+                int index = retValue.IndexOf('?', position);
+                if (index >= 0)
                 {
                     string replacementValue = string.Format(CultureInfo.InvariantCulture, "{0}", parameter.Value);
 
@@ -35,7 +36,6 @@ namespace QuareTix.GeODin
                         replacementValue = string.Format(CultureInfo.InvariantCulture, "'{0}'", parameter.Value ?? "null");
                     }
 
-                    int index = retValue.IndexOf('?', position);
                     retValue = retValue.Remove(index) + replacementValue + retValue.Substring(index + 1);
                     position = index + replacementValue.Length;
                 }

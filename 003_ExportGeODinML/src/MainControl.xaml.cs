@@ -105,9 +105,8 @@ namespace ExportGeODinML
         private void Settings_Click(object sender, RoutedEventArgs e)
         {
             this.Resources.Clear();
-            ResourceDictionary dict = new ResourceDictionary();
-            dict.Source = new Uri(ConfigurationModel.CultureTag == "de-DE" ? "pack://application:,,,/ExportGeODinML;component/Resources/StringResources.de-DE.xaml" : "pack://application:,,,/ExportGeODinML;component/Resources/StringResources.xaml");
-            this.Resources = dict;
+            this.Resources.MergedDictionaries.Clear();
+            SetLanguage(ConfigurationModel.CultureTag);
         }
 
         private void ChangeLanguage_Click(object sender, RoutedEventArgs e)
