@@ -204,7 +204,7 @@ namespace QuareTix.GeODin.JSONClasses
         {
             // With a user name and password, a Basic header fetches a token from the login
             // endpoint, and that token is then sent as Bearer on the data request.
-            var webClient = new WebClient();
+            using var webClient = new WebClient();
 
             // If username and password are provided, perform login and append bearer token
             if (!String.IsNullOrEmpty(UserName) && !String.IsNullOrEmpty(Password))
@@ -216,10 +216,9 @@ namespace QuareTix.GeODin.JSONClasses
                 webClient.Headers["Authorization"] = String.Format("Bearer {0}", bearerToken);
             }
 
-            // Parameters are appended as &key=value without URL encoding, so keys or values
-            // holding & or = change the query.
-            string parameter = (Parameter != null) ? "&" + string.Join("&", Parameter.Select(x => x.Key + "=" + x.Value).ToArray()) : string.Empty;
-            var response = webClient.DownloadString(String.Format("{0}/SystemData?RequestData={1}{2}", URL, RequestData, parameter));
+            // Parameters are appended as &key=value, URL encoded, so keys or values holding & or = keep the query.
+            string parameter = (Parameter != null) ? "&" + string.Join("&", Parameter.Select(x => Uri.EscapeDataString(x.Key) + "=" + Uri.EscapeDataString(x.Value)).ToArray()) : string.Empty;
+            var response = webClient.DownloadString(String.Format("{0}/SystemData?RequestData={1}{2}", URL, Uri.EscapeDataString(RequestData), parameter));
 
             // Parse JSON response to T
             return GetTGClassData<T>(response);
