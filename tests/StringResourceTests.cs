@@ -17,7 +17,7 @@ namespace QuareTix.Tests
         {
             var root = new DirectoryInfo(AppContext.BaseDirectory);
             while (!File.Exists(Path.Combine(root.FullName, "GeODin.sln"))) root = root.Parent;
-            string src = Path.Combine(root.FullName, "003_ExportGeODinML", "src");
+            string src = Path.Combine(root.FullName, "ExportGeODinML", "src");
 
             var asked = Regex.Matches(File.ReadAllText(Path.Combine(src, "Pages", "ExportPage.xaml.cs")), "GetResourceValue\\(\"(\\w+)\"\\)")
                 .Select(m => m.Groups[1].Value).Distinct().ToList();
