@@ -33,7 +33,7 @@ namespace QuareTix.Tests
         {
             string root = AppContext.BaseDirectory;
             while (!File.Exists(Path.Combine(root, "GeODin.sln"))) root = Path.GetDirectoryName(root);
-            var keys = new[] { "QuareTixGeODin", "QuareTix", "ExportGeODinML", "004_GeODinPluginEngine" }
+            var keys = new[] { "QuareTixGeODin", "QuareTix", "ExportGeODinML", "GeODinPluginEngine" }
                 .SelectMany(d => Directory.GetFiles(Path.Combine(root, d), "*.cs", SearchOption.AllDirectories))
                 .SelectMany(f => Regex.Matches(File.ReadAllText(f), "GetText\\(\"(\\w+)\"").Select(m => m.Groups[1].Value))
                 .Distinct().ToList();
