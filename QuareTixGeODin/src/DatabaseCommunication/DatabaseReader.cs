@@ -54,8 +54,6 @@ namespace QuareTix.GeODin.DatabaseCommunication
                 throw new ArgumentNullException(nameof(Database));
             }
 
-            // Alias of Database, the same instance.
-            GeODinDatabase database = Database;
             foreach (GeODinProject gProject in Database.Projects)
             {
                 // Each project is re-read on its own by PRJ_ID, which merges database values into
@@ -66,9 +64,9 @@ namespace QuareTix.GeODin.DatabaseCommunication
                 {
                     GetObjects(Database, gProject, false);
 
-                    // Database and the local variable database are the same instance, so dbProject
-                    // is gProject itself, or another entry in the list that has the same PRJ_ID.
-                    var dbProject = database.Projects.Find(p => p.PRJ_ID == gProject.PRJ_ID);
+                    // dbProject is gProject itself, or another entry in the list that has the same
+                    // PRJ_ID.
+                    var dbProject = Database.Projects.Find(p => p.PRJ_ID == gProject.PRJ_ID);
 
                     foreach (GeODinObject gObject in gProject.Objects)
                     {
