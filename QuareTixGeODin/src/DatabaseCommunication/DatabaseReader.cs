@@ -1302,11 +1302,11 @@ namespace QuareTix.GeODin.DatabaseCommunication
                                 continue;
                             }
                             // Screen
-                            GeODinScreen gWellCasing1 = GObject.Screens.Find(w => dataRow["ELBEG"].Equals(w.ELBEG));
-                            if (gWellCasing1 is null)
+                            GeODinScreen gScreen = GObject.Screens.Find(w => dataRow["ELBEG"].Equals(w.ELBEG));
+                            if (gScreen is null)
                             {
-                                gWellCasing1 = new GeODinScreen();
-                                GObject.Screens.Add(gWellCasing1);
+                                gScreen = new GeODinScreen();
+                                GObject.Screens.Add(gScreen);
                             }
                             // Screen data
                             foreach (DataColumn dataColumn in wellCasingScreenData.Columns)
@@ -1322,27 +1322,27 @@ namespace QuareTix.GeODin.DatabaseCommunication
                                         // filter, so an empty INVID would fail Substring, but this
                                         // branch is only reached for rows whose INVID is not
                                         // DBNull.
-                                        gWellCasing1.SERNO = int.Parse(invid.Substring(13, 3));
+                                        gScreen.SERNO = int.Parse(invid.Substring(13, 3));
                                     }
                                     else if (IncludeNull || (!(dataRow[dataColumn.ColumnName] is null) && dataRow[dataColumn.ColumnName] != DBNull.Value))
                                     {
-                                        if (gWellCasing1.Contains(dataColumn.ColumnName))
+                                        if (gScreen.Contains(dataColumn.ColumnName))
                                         {
                                             // exists
-                                            GeODinGeneralDataField variable = gWellCasing1.GeneralData.Find(f => f.FieldName.Equals(dataColumn.ColumnName, StringComparison.OrdinalIgnoreCase));
+                                            GeODinGeneralDataField field = gScreen.GeneralData.Find(f => f.FieldName.Equals(dataColumn.ColumnName, StringComparison.OrdinalIgnoreCase));
                                             if (dataColumn.ColumnName == "RECID")
                                             {
-                                                variable.FieldValue = Convert.ToInt32(dataRow[dataColumn.ColumnName]);
-                                                variable.FieldStatus = ImportStatus.ImportStatusNoAction;
+                                                field.FieldValue = Convert.ToInt32(dataRow[dataColumn.ColumnName]);
+                                                field.FieldStatus = ImportStatus.ImportStatusNoAction;
                                             }
-                                            else if (variable.FieldValue is null)
+                                            else if (field.FieldValue is null)
                                             {
-                                                variable.FieldValue = dataRow[dataColumn.ColumnName];
-                                                variable.FieldStatus = ImportStatus.ImportStatusModified;
+                                                field.FieldValue = dataRow[dataColumn.ColumnName];
+                                                field.FieldStatus = ImportStatus.ImportStatusModified;
                                             }
-                                            else if (variable.FieldValue.Equals(dataRow[dataColumn.ColumnName]))
+                                            else if (field.FieldValue.Equals(dataRow[dataColumn.ColumnName]))
                                             {
-                                                variable.FieldStatus = ImportStatus.ImportStatusNoAction;
+                                                field.FieldStatus = ImportStatus.ImportStatusNoAction;
                                             }
                                         }
                                         else
@@ -1350,11 +1350,11 @@ namespace QuareTix.GeODin.DatabaseCommunication
                                             // does not exist
                                             if (dataColumn.DataType == typeof(short))
                                             {
-                                                gWellCasing1.AddColumn(dataColumn.ColumnName, typeof(int), Convert.ToInt32(dataRow[dataColumn.ColumnName]), ImportStatus.ImportStatusNoAction);
+                                                gScreen.AddColumn(dataColumn.ColumnName, typeof(int), Convert.ToInt32(dataRow[dataColumn.ColumnName]), ImportStatus.ImportStatusNoAction);
                                             }
                                             else
                                             {
-                                                gWellCasing1.AddColumn(dataColumn.ColumnName, dataColumn.DataType, dataRow[dataColumn.ColumnName], ImportStatus.ImportStatusNoAction);
+                                                gScreen.AddColumn(dataColumn.ColumnName, dataColumn.DataType, dataRow[dataColumn.ColumnName], ImportStatus.ImportStatusNoAction);
                                             }
                                         }
                                     }
@@ -1379,11 +1379,11 @@ namespace QuareTix.GeODin.DatabaseCommunication
                                             {
                                                 // The detail row's RECID becomes the screen's SCID
                                                 // instead of being stored as a detail field.
-                                                gWellCasing1.SCID = Convert.ToInt32(detailRow[detailColumn.ColumnName]);
+                                                gScreen.SCID = Convert.ToInt32(detailRow[detailColumn.ColumnName]);
                                             }
-                                            else if (gWellCasing1.GetDetails().Contains(detailColumn.ColumnName))
+                                            else if (gScreen.GetDetails().Contains(detailColumn.ColumnName))
                                             {
-                                                var detail = gWellCasing1.DetailData.Find(d => d.FieldName.Equals(detailColumn.ColumnName, StringComparison.OrdinalIgnoreCase));
+                                                var detail = gScreen.DetailData.Find(d => d.FieldName.Equals(detailColumn.ColumnName, StringComparison.OrdinalIgnoreCase));
                                                 if (detail.FieldValue is null)
                                                 {
                                                     detail.FieldValue = detailRow[detailColumn.ColumnName];
@@ -1399,11 +1399,11 @@ namespace QuareTix.GeODin.DatabaseCommunication
                                                 // does not exist
                                                 if (detailColumn.DataType == typeof(short))
                                                 {
-                                                    gWellCasing1.AddDetail(detailColumn.ColumnName, typeof(int), Convert.ToInt32(detailRow[detailColumn.ColumnName]), ImportStatus.ImportStatusNoAction);
+                                                    gScreen.AddDetail(detailColumn.ColumnName, typeof(int), Convert.ToInt32(detailRow[detailColumn.ColumnName]), ImportStatus.ImportStatusNoAction);
                                                 }
                                                 else
                                                 {
-                                                    gWellCasing1.AddDetail(detailColumn.ColumnName, detailColumn.DataType, detailRow[detailColumn.ColumnName], ImportStatus.ImportStatusNoAction);
+                                                    gScreen.AddDetail(detailColumn.ColumnName, detailColumn.DataType, detailRow[detailColumn.ColumnName], ImportStatus.ImportStatusNoAction);
                                                 }
                                             }
                                         }
