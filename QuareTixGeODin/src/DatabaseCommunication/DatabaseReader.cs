@@ -458,40 +458,40 @@ namespace QuareTix.GeODin.DatabaseCommunication
                                     return;
                                 }
 
-                                foreach (DataRow lroc in dataTable.Rows)
+                                foreach (DataRow locTypeRow in dataTable.Rows)
                                 {
-                                    ObjectTypeTables objectType = HelperClass.ObjectTypeTables(lroc["LOCTYPE"].ToString());
+                                    ObjectTypeTables objectType = HelperClass.ObjectTypeTables(locTypeRow["LOCTYPE"].ToString());
                                     // Object types without known table structures are reported
                                     // through ProcessError and skipped, so the remaining types
                                     // still load.
                                     if (objectType.TableStructures.Count == 0)
                                     {
-                                        ProcessError?.Invoke("GetObjects", new Exception(string.Format(Language.Language.GetText("errorObjectTypeNotFound"), lroc["LOCTYPE"])));
+                                        ProcessError?.Invoke("GetObjects", new Exception(string.Format(Language.Language.GetText("errorObjectTypeNotFound"), locTypeRow["LOCTYPE"])));
                                         continue;
                                     }
 
-                                    string structureDesciptor = objectType.GetStructureDescriptorByTabType(TabType.General, new TabOpt[] { TabOpt.None });
-                                    if (string.IsNullOrEmpty(structureDesciptor))
+                                    string structureDescriptor = objectType.GetStructureDescriptorByTabType(TabType.General, new TabOpt[] { TabOpt.None });
+                                    if (string.IsNullOrEmpty(structureDescriptor))
                                     {
-                                        ProcessError?.Invoke("GetObjects", new Exception(string.Format(Language.Language.GetText("errorGeneralTable"), lroc["LOCTYPE"])));
+                                        ProcessError?.Invoke("GetObjects", new Exception(string.Format(Language.Language.GetText("errorGeneralTable"), locTypeRow["LOCTYPE"])));
                                         continue;
                                     }
 
                                     // The table name comes from the structure descriptor and is
                                     // formatted into the SQL text, because identifiers cannot be
                                     // passed as parameters.
-                                    string sql2 = string.Format(CultureInfo.InvariantCulture, "SELECT * FROM GEODIN_LOC_{0} WHERE PRJ_ID = ? ORDER BY PRJ_ID, LOCID", structureDesciptor);
+                                    string objectSql = string.Format(CultureInfo.InvariantCulture, "SELECT * FROM GEODIN_LOC_{0} WHERE PRJ_ID = ? ORDER BY PRJ_ID, LOCID", structureDescriptor);
                                     // One command object is reused for both queries, so its
                                     // parameters must be cleared before each statement is rebound.
                                     dbCommand.Parameters.Clear();
                                     dbCommand.Parameters.Add(new UniParameter("PRJ_ID", Project.PRJ_ID));
                                     if (!string.IsNullOrEmpty(GEODINGUID))
                                     {
-                                        sql2 = string.Format(CultureInfo.InvariantCulture, "SELECT * FROM GEODIN_LOC_{0} WHERE GEODINGUID = ? ORDER BY PRJ_ID, LOCID", structureDesciptor);
+                                        objectSql = string.Format(CultureInfo.InvariantCulture, "SELECT * FROM GEODIN_LOC_{0} WHERE GEODINGUID = ? ORDER BY PRJ_ID, LOCID", structureDescriptor);
                                         dbCommand.Parameters.Clear();
                                         dbCommand.Parameters.Add(new UniParameter("GEODINGUID", GEODINGUID));
                                     }
-                                    dbCommand.CommandText = sql2;
+                                    dbCommand.CommandText = objectSql;
                                     uniDataAdapter.SelectCommand = dbCommand;
                                     using DataTable tableData = new DataTable();
                                     uniDataAdapter.Fill(tableData);
@@ -509,8 +509,8 @@ namespace QuareTix.GeODin.DatabaseCommunication
                                         {
                                             gObject = new GeODinObject()
                                             {
-                                                LOCTYPE = HelperClass.NullToString(lroc["LOCTYPE"]),
-                                                LOCTYPEVERSION = HelperClass.NullToString(lroc["GEN_VERS"])
+                                                LOCTYPE = HelperClass.NullToString(locTypeRow["LOCTYPE"]),
+                                                LOCTYPEVERSION = HelperClass.NullToString(locTypeRow["GEN_VERS"])
                                             };
                                             Project.Objects.Add(gObject);
                                         }
