@@ -299,12 +299,12 @@ namespace QuareTix.GeODin.DatabaseCommunication
             DataTable result;
             using (UniConnection dbConnection = new UniConnection(Database.DBConnection.ConnectionString))
             {
-                dbConnection?.Open();
+                dbConnection.Open();
                 // This uses the "Columns" collection, so every column in the database produces one
                 // row. Callers take distinct TABLE_NAME values from it to check whether a table
                 // exists.
                 result = dbConnection.GetSchema("Columns");
-                dbConnection?.Close();
+                dbConnection.Close();
             }
 
             return result;
@@ -325,7 +325,7 @@ namespace QuareTix.GeODin.DatabaseCommunication
                 }
 
                 UniConnection dbConnection = new UniConnection(Database.DBConnection.ConnectionString);
-                dbConnection?.Open();
+                dbConnection.Open();
                 try
                 {
                     try
@@ -401,7 +401,7 @@ namespace QuareTix.GeODin.DatabaseCommunication
                 }
                 finally
                 {
-                    dbConnection?.Close();
+                    dbConnection.Close();
                 }
             }
             catch (Exception ex)
@@ -432,7 +432,7 @@ namespace QuareTix.GeODin.DatabaseCommunication
                 using DataTable dataTable = new DataTable();
                 {
                     UniConnection dbConnection = new UniConnection(Database.DBConnection.ConnectionString);
-                    dbConnection?.Open();
+                    dbConnection.Open();
                     try
                     {
                         try
@@ -590,7 +590,7 @@ namespace QuareTix.GeODin.DatabaseCommunication
                     }
                     finally
                     {
-                        dbConnection?.Close();
+                        dbConnection.Close();
                     }
                 }
             }
@@ -2561,7 +2561,7 @@ namespace QuareTix.GeODin.DatabaseCommunication
             {
                 using (UniConnection dbConnection = new UniConnection(Database.DBConnection.ConnectionString))
                 {
-                    dbConnection?.Open();
+                    dbConnection.Open();
                     try
                     {
                         using UniCommand dbCommand = new UniCommand(string.Format(sql, DATTYPE), dbConnection);
@@ -2591,7 +2591,7 @@ namespace QuareTix.GeODin.DatabaseCommunication
                     }
                     finally
                     {
-                        dbConnection?.Close();
+                        dbConnection.Close();
                     }
                 }
             }
@@ -2624,7 +2624,7 @@ namespace QuareTix.GeODin.DatabaseCommunication
             {
                 using (UniConnection dbConnection = new UniConnection(Database.DBConnection.ConnectionString))
                 {
-                    dbConnection?.Open();
+                    dbConnection.Open();
                     try
                     {
                         using UniCommand dbCommand = new UniCommand(string.Format(sql, DATTYPE), dbConnection);
@@ -2652,7 +2652,7 @@ namespace QuareTix.GeODin.DatabaseCommunication
                     }
                     finally
                     {
-                        dbConnection?.Close();
+                        dbConnection.Close();
                     }
                 }
             }
@@ -2682,7 +2682,7 @@ namespace QuareTix.GeODin.DatabaseCommunication
             try
             {
                 UniConnection dbConnection = new UniConnection(Database.DBConnection.ConnectionString);
-                dbConnection?.Open();
+                dbConnection.Open();
                 try
                 {
                     try
@@ -2730,7 +2730,7 @@ namespace QuareTix.GeODin.DatabaseCommunication
                 }
                 finally
                 {
-                    dbConnection?.Close();
+                    dbConnection.Close();
                 }
             }
             catch (Exception ex)
@@ -2748,7 +2748,7 @@ namespace QuareTix.GeODin.DatabaseCommunication
             try
             {
                 UniConnection dbConnection = new UniConnection(Database.DBConnection.ConnectionString);
-                dbConnection?.Open();
+                dbConnection.Open();
                 try
                 {
                     try
@@ -2781,7 +2781,7 @@ namespace QuareTix.GeODin.DatabaseCommunication
                 }
                 finally
                 {
-                    dbConnection?.Close();
+                    dbConnection.Close();
                 }
             }
             catch (Exception ex)
@@ -2802,7 +2802,7 @@ namespace QuareTix.GeODin.DatabaseCommunication
             try
             {
                 UniConnection dbConnection = new UniConnection(Database.DBConnection.ConnectionString);
-                dbConnection?.Open();
+                dbConnection.Open();
                 try
                 {
                     try
@@ -2836,7 +2836,7 @@ namespace QuareTix.GeODin.DatabaseCommunication
                 }
                 finally
                 {
-                    dbConnection?.Close();
+                    dbConnection.Close();
                 }
             }
             catch (Exception ex)
@@ -2853,7 +2853,7 @@ namespace QuareTix.GeODin.DatabaseCommunication
                 return result;
             }
             UniConnection dbConnection = new UniConnection(Database.DBConnection.ConnectionString);
-            dbConnection?.Open();
+            dbConnection.Open();
             try
             {
                 string sql = "SELECT GEODIN_SYS_INVTABS.DAT_TYPE, GEODIN_SYS_DATRELAT.DAT_TYPE, GEODIN_SYS_DATTYPES.DAT_OPT FROM(GEODIN_SYS_INVTABS LEFT JOIN GEODIN_SYS_DATRELAT ON GEODIN_SYS_INVTABS.DAT_TYPE = GEODIN_SYS_DATRELAT.RELAT_NAME) LEFT JOIN GEODIN_SYS_DATTYPES ON GEODIN_SYS_INVTABS.DAT_TYPE = GEODIN_SYS_DATTYPES.DAT_TYPE WHERE INV_TYPE=? ORDER BY GEODIN_SYS_INVTABS.DAT_TYPE";
@@ -2887,7 +2887,7 @@ namespace QuareTix.GeODin.DatabaseCommunication
             }
             finally
             {
-                dbConnection?.Close();
+                dbConnection.Close();
             }
             return result;
         }
@@ -2900,7 +2900,7 @@ namespace QuareTix.GeODin.DatabaseCommunication
                 return result;
             }
             UniConnection dbConnection = new UniConnection(Database.DBConnection.ConnectionString);
-            dbConnection?.Open();
+            dbConnection.Open();
             try
             {
                 DataTable dataTable = new DataTable();
@@ -2934,7 +2934,7 @@ namespace QuareTix.GeODin.DatabaseCommunication
             }
             finally
             {
-                dbConnection?.Close();
+                dbConnection.Close();
             }
             return result;
         }
@@ -2947,7 +2947,7 @@ namespace QuareTix.GeODin.DatabaseCommunication
                 return result;
             }
             UniConnection dbConnection = new UniConnection(Database.DBConnection.ConnectionString);
-            dbConnection?.Open();
+            dbConnection.Open();
             try
             {
                 string sql = "SELECT GEODIN_SYS_INVTYPES.INV_TYPE FROM GEODIN_SYS_INVTYPES WHERE GEODIN_SYS_INVTYPES.INV_NAME = ?;";
@@ -2974,7 +2974,7 @@ namespace QuareTix.GeODin.DatabaseCommunication
             }
             finally
             {
-                dbConnection?.Close();
+                dbConnection.Close();
             }
             return result;
         }
@@ -2987,7 +2987,7 @@ namespace QuareTix.GeODin.DatabaseCommunication
                 return result;
             }
             UniConnection dbConnection = new UniConnection(Database.DBConnection.ConnectionString);
-            dbConnection?.Open();
+            dbConnection.Open();
             try
             {
                 string sql = "SELECT DAT_TYPE FROM GEODIN_SYS_INVTABS WHERE GEODIN_SYS_INVTABS.INV_TYPE = ?;";
@@ -3012,7 +3012,7 @@ namespace QuareTix.GeODin.DatabaseCommunication
             }
             finally
             {
-                dbConnection?.Close();
+                dbConnection.Close();
             }
             return result;
         }
