@@ -1635,14 +1635,14 @@ namespace QuareTix.GeODin.DatabaseCommunication
             if (GFlushing == null) throw new ArgumentNullException(nameof(GFlushing));
             if (ObjectType == null) throw new ArgumentNullException(nameof(ObjectType));
 
-            string StructureDescriptorBH = ObjectType.GetStructureDescriptorByTabType(TabType.BOREHOLE_FLUSH);
+            string StructureDescriptorFlushing = ObjectType.GetStructureDescriptorByTabType(TabType.BOREHOLE_FLUSH);
 
             using (UniCommand command = new UniCommand())
             {
                 command.Connection = DatabaseConnection;
                 if (GFlushing.Contains("PRJ_ID")) GFlushing.DeleteColumn("PRJ_ID");
                 if (GFlushing.Contains("LOCID")) GFlushing.DeleteColumn("LOCID");
-                command.CommandText = string.Format(CultureInfo.InvariantCulture, "INSERT INTO GEODIN_LOC_{0} (PRJ_ID, LOCID, {1}) VALUES (?, ?, {2})", StructureDescriptorBH, string.Join(", ", GFlushing.GetColumns()), string.Join(", ", Enumerable.Repeat("?", GFlushing.GetColumns().Count)));
+                command.CommandText = string.Format(CultureInfo.InvariantCulture, "INSERT INTO GEODIN_LOC_{0} (PRJ_ID, LOCID, {1}) VALUES (?, ?, {2})", StructureDescriptorFlushing, string.Join(", ", GFlushing.GetColumns()), string.Join(", ", Enumerable.Repeat("?", GFlushing.GetColumns().Count)));
                 command.Parameters.Add("PRJ_ID", GProject.PRJ_ID);
                 command.Parameters.Add("LOCID", GObject.LOCID);
                 foreach (string col in GFlushing.GetColumns())
@@ -1658,7 +1658,7 @@ namespace QuareTix.GeODin.DatabaseCommunication
                 }
                 catch (Exception Ex)
                 {
-                    throw new Exception(string.Format(CultureInfo.InvariantCulture, Language.Language.GetText("statusFlushingUnableImport"), GFlushing.Contains("SPBEG") ? GFlushing.SPBEG : 0.0, GFlushing.Contains("SPEND") ? GFlushing.SPEND : 0.0, StructureDescriptorBH), Ex);
+                    throw new Exception(string.Format(CultureInfo.InvariantCulture, Language.Language.GetText("statusFlushingUnableImport"), GFlushing.Contains("SPBEG") ? GFlushing.SPBEG : 0.0, GFlushing.Contains("SPEND") ? GFlushing.SPEND : 0.0, StructureDescriptorFlushing), Ex);
                 }
             }
         }
@@ -1671,14 +1671,14 @@ namespace QuareTix.GeODin.DatabaseCommunication
             if (GBackfill == null) throw new ArgumentNullException(nameof(GBackfill));
             if (ObjectType == null) throw new ArgumentNullException(nameof(ObjectType));
 
-            string StructureDescriptorBH = ObjectType.GetStructureDescriptorByTabType(TabType.BOREHOLE_FILL);
+            string StructureDescriptorBackfill = ObjectType.GetStructureDescriptorByTabType(TabType.BOREHOLE_FILL);
 
             using (UniCommand command = new UniCommand())
             {
                 command.Connection = DatabaseConnection;
                 if (GBackfill.Contains("PRJ_ID")) GBackfill.DeleteColumn("PRJ_ID");
                 if (GBackfill.Contains("LOCID")) GBackfill.DeleteColumn("LOCID");
-                command.CommandText = string.Format(CultureInfo.InvariantCulture, "INSERT INTO GEODIN_LOC_{0} (PRJ_ID, LOCID, {1}) VALUES (?, ?, {2})", StructureDescriptorBH, string.Join(", ", GBackfill.GetColumns()), string.Join(", ", Enumerable.Repeat("?", GBackfill.GetColumns().Count)));
+                command.CommandText = string.Format(CultureInfo.InvariantCulture, "INSERT INTO GEODIN_LOC_{0} (PRJ_ID, LOCID, {1}) VALUES (?, ?, {2})", StructureDescriptorBackfill, string.Join(", ", GBackfill.GetColumns()), string.Join(", ", Enumerable.Repeat("?", GBackfill.GetColumns().Count)));
                 command.Parameters.Add("PRJ_ID", GProject.PRJ_ID);
                 command.Parameters.Add("LOCID", GObject.LOCID);
                 foreach (string col in GBackfill.GetColumns())
@@ -1694,7 +1694,7 @@ namespace QuareTix.GeODin.DatabaseCommunication
                 }
                 catch (Exception Ex)
                 {
-                    throw new Exception(string.Format(CultureInfo.InvariantCulture, Language.Language.GetText("statusBackfillUnableImport"), GBackfill.VFBEG, GBackfill.VFEND, StructureDescriptorBH), Ex);
+                    throw new Exception(string.Format(CultureInfo.InvariantCulture, Language.Language.GetText("statusBackfillUnableImport"), GBackfill.VFBEG, GBackfill.VFEND, StructureDescriptorBackfill), Ex);
                 }
             }
         }
@@ -1707,14 +1707,14 @@ namespace QuareTix.GeODin.DatabaseCommunication
             if (GSpecialFeature == null) throw new ArgumentNullException(nameof(GSpecialFeature));
             if (ObjectType == null) throw new ArgumentNullException(nameof(ObjectType));
 
-            string StructureDescriptorBH = ObjectType.GetStructureDescriptorByTabType(TabType.BOREHOLE_SPECIAL_FEATURE);
+            string StructureDescriptorSpecialFeature = ObjectType.GetStructureDescriptorByTabType(TabType.BOREHOLE_SPECIAL_FEATURE);
 
             using (UniCommand command = new UniCommand())
             {
                 command.Connection = DatabaseConnection;
                 if (GSpecialFeature.Contains("PRJ_ID")) GSpecialFeature.DeleteColumn("PRJ_ID");
                 if (GSpecialFeature.Contains("LOCID")) GSpecialFeature.DeleteColumn("LOCID");
-                command.CommandText = string.Format(CultureInfo.InvariantCulture, "INSERT INTO GEODIN_LOC_{0} (PRJ_ID, LOCID, {1}) VALUES (?, ?, {2})", StructureDescriptorBH, string.Join(", ", GSpecialFeature.GetColumns()), string.Join(", ", Enumerable.Repeat("?", GSpecialFeature.GetColumns().Count)));
+                command.CommandText = string.Format(CultureInfo.InvariantCulture, "INSERT INTO GEODIN_LOC_{0} (PRJ_ID, LOCID, {1}) VALUES (?, ?, {2})", StructureDescriptorSpecialFeature, string.Join(", ", GSpecialFeature.GetColumns()), string.Join(", ", Enumerable.Repeat("?", GSpecialFeature.GetColumns().Count)));
                 command.Parameters.Add("PRJ_ID", GProject.PRJ_ID);
                 command.Parameters.Add("LOCID", GObject.LOCID);
                 foreach (string col in GSpecialFeature.GetColumns())
@@ -1730,7 +1730,7 @@ namespace QuareTix.GeODin.DatabaseCommunication
                 }
                 catch (Exception Ex)
                 {
-                    throw new Exception(string.Format(CultureInfo.InvariantCulture, Language.Language.GetText("statusSpecialFeatureUnableImport"), GSpecialFeature.ELBEG, GSpecialFeature.ELEND, StructureDescriptorBH), Ex);
+                    throw new Exception(string.Format(CultureInfo.InvariantCulture, Language.Language.GetText("statusSpecialFeatureUnableImport"), GSpecialFeature.ELBEG, GSpecialFeature.ELEND, StructureDescriptorSpecialFeature), Ex);
                 }
             }
         }
