@@ -1221,7 +1221,7 @@ namespace QuareTix.GeODin.DatabaseCommunication
                 foreach (GeODinMeasurementRow GRow in GMeasurement.GeODinMeasurementTable)
                 {
                     SMPID++;
-                    int tmpSMPID = SMPID;
+                    int parentSMPID = SMPID;
                     if (GRow.Status == ImportStatus.NEW)
                     {
                         ImportMeasurementRow(DatabaseConnection, GRow, SMPID, INVID, INVTYPE, GMeasurement.DATTYPE);
@@ -1229,15 +1229,15 @@ namespace QuareTix.GeODin.DatabaseCommunication
                     else if (GRow.Status == ImportStatus.UPDATE)
                     {
                         UpdateMeasurementRow(DatabaseConnection, GRow, GMeasurement.DATTYPE);
-                        tmpSMPID = (int)GRow.GetValue("SMPID");
+                        parentSMPID = (int)GRow.GetValue("SMPID");
                     }
                     else if (GRow.Status == ImportStatus.IMPORTED)
                     {
-                        tmpSMPID = (int)GRow.GetValue("SMPID");
+                        parentSMPID = (int)GRow.GetValue("SMPID");
                     }
                     try
                     {
-                        ImportSubMeasurement(GRow, ref SMPID, tmpSMPID, INVID, INVTYPE);
+                        ImportSubMeasurement(GRow, ref SMPID, parentSMPID, INVID, INVTYPE);
                     }
                     catch
                     {
