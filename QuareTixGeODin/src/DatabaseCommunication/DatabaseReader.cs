@@ -964,7 +964,7 @@ namespace QuareTix.GeODin.DatabaseCommunication
                     {
                         // This condition is true only when TableName equals the descriptor. Other
                         // tables are skipped entirely whenever a table name was given.
-                        if (!(TableName != tableStructure.StructureDescriptor))
+                        if (TableName == tableStructure.StructureDescriptor)
                         {
                             // An existing table for this descriptor is reused. A newly created one
                             // is only attached to the object when it ends up holding records.
