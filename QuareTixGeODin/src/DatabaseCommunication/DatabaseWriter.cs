@@ -852,10 +852,10 @@ namespace QuareTix.GeODin.DatabaseCommunication
                 command.CommandText = string.Format("SELECT MAX(RECID) FROM GEODIN_LOC_{0} WHERE PRJ_ID = ? AND LOCID = ?", GroundTable);
                 command.Parameters.Add("PRJ_ID", GProject.PRJ_ID);
                 command.Parameters.Add("LOCID", GObject.LOCID);
-                object retval = command.ExecuteScalar();
-                if (retval != DBNull.Value)
+                object maxRECID = command.ExecuteScalar();
+                if (maxRECID != DBNull.Value)
                 {
-                    RECID = (int)retval + 1;
+                    RECID = (int)maxRECID + 1;
                 }
                 else RECID = 1;
             }
