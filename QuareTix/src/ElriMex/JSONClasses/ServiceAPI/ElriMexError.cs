@@ -25,14 +25,3 @@ namespace QuareTix.ElriMex.JSONClasses.ServiceAPI
     }
 
 }
-namespace QuareTix.GeODin.JSONClasses.ServiceAPI
-{
-    /// <summary>
-    /// The same envelope under the key jSONGeODinError, as the GeODin service answers an error.
-    /// </summary>
-    public class GeODinError
-    {
-        [JsonProperty(PropertyName = "jSONGeODinError")]
-        public ElriMex.JSONClasses.ServiceAPI.JSONElriMexError JSONGeODinError { get; set; }
-    }
-}
