@@ -200,28 +200,28 @@ namespace QuareTix.GeODin
                 if (groundLayer.DType == DescriptionType.XML)
                 {
                     // Walks the full tree; any null level throws NullReferenceException.
-                    foreach (UGL_Borehole item in groundLayer.GeODinClass.UGL_ObjectGroundDescription.UGL_Boreholes.UGL_Borehole)
+                    foreach (UGL_Borehole borehole in groundLayer.GeODinClass.UGL_ObjectGroundDescription.UGL_Boreholes.UGL_Borehole)
                     {
-                        foreach (UGL_Sample item2 in item.UGL_SampleData.UGL_Samples.UGL_Sample)
+                        foreach (UGL_Sample uglSample in borehole.UGL_SampleData.UGL_Samples.UGL_Sample)
                         {
                             // Samples without INVID but with a GUID are skipped either way; the
                             // loop below only looks for a match.
-                            if (string.IsNullOrEmpty(item2.INVID) && !string.IsNullOrEmpty(item2.SampleGUID))
+                            if (string.IsNullOrEmpty(uglSample.INVID) && !string.IsNullOrEmpty(uglSample.SampleGUID))
                             {                                
-                                foreach (GeODinSample item3 in samples)
+                                foreach (GeODinSample sample in samples)
                                 {                                    
                                     // Throws if a sample has no GEODINGUID value.
-                                    if (item3.GetValue("GEODINGUID").ToString() == item2.SampleGUID)
+                                    if (sample.GetValue("GEODINGUID").ToString() == uglSample.SampleGUID)
                                     {
                                         break;
                                     }
                                 }
                                 continue;
                             }                            
-                            if (!string.IsNullOrEmpty(item2.INVID) && item2.INVID.StartsWith("N:=", StringComparison.InvariantCulture))
+                            if (!string.IsNullOrEmpty(uglSample.INVID) && uglSample.INVID.StartsWith("N:=", StringComparison.InvariantCulture))
                             {
                                 // Removes every "N:=" in the ID, not just the one at the start.
-                                item2.INVID = item2.INVID.Replace("N:=", "");
+                                uglSample.INVID = uglSample.INVID.Replace("N:=", "");
                             }
                         }
                     }
