@@ -171,14 +171,14 @@ namespace QuareTix.GeODin
             // Measurements are keyed by DATTYPE: a second measurement with the same DATTYPE
             // updates the existing one instead of adding a duplicate entry. A null Measurement
             // throws here.
-            StructureClasses.GeODinMeasurement iem = this.FindExistingMeasurement(Measurement.DATTYPE);
-            if (null == iem)
+            StructureClasses.GeODinMeasurement existingMeasurement = this.FindExistingMeasurement(Measurement.DATTYPE);
+            if (null == existingMeasurement)
             {
                 this.Measurements.Add(Measurement);
             }
             else
             {
-                iem.UpdateMeasurement(Measurement);
+                existingMeasurement.UpdateMeasurement(Measurement);
             }
         }
 

@@ -30,11 +30,11 @@ namespace QuareTix.ElriMex.JSONClasses
         /// </summary>
         public FDBS GetTable(string Name)
         {
-            FDBS Temp = HelperClass.GetTGClassData<FDBS>(Table);
+            FDBS fdbs = HelperClass.GetTGClassData<FDBS>(Table);
 
-            Temp.Manager.TableList.RemoveAll(t => t.Name != Name);
-            Temp.Manager.RelationList.Clear();
-            return Temp;
+            fdbs.Manager.TableList.RemoveAll(t => t.Name != Name);
+            fdbs.Manager.RelationList.Clear();
+            return fdbs;
         }
     }
 }
