@@ -323,12 +323,12 @@ namespace QuareTix.GeODin
         {
             if (null != GObject)
             {
-                int x = 0;
+                int highestLOCID = 0;
                 if (this.objects.Count > 0)
                 {
-                    x = this.objects.Max(o => o.LOCID);
+                    highestLOCID = this.objects.Max(o => o.LOCID);
                 }
-                GObject.LOCID = x + 1;
+                GObject.LOCID = highestLOCID + 1;
                 this.objects.Add(GObject);
             }
         }
@@ -403,24 +403,24 @@ namespace QuareTix.GeODin
         /// </remarks>
         public void CheckGroundDescriptionSamples()
         {
-            foreach (var v in this.objects)
+            foreach (var geODinObject in this.objects)
             {
-                var InvZasse = HelperClass.ObjectTypeTables(v.LOCTYPE).GetInvestigationTypeByTabType(TabType.CLTO_PrbTab);
-                foreach (var x in v.GroundDescriptions)
+                var investigationType = HelperClass.ObjectTypeTables(geODinObject.LOCTYPE).GetInvestigationTypeByTabType(TabType.CLTO_PrbTab);
+                foreach (var groundDescription in geODinObject.GroundDescriptions)
                 {
-                    if (x.DType == DescriptionType.Borehole)
+                    if (groundDescription.DType == DescriptionType.Borehole)
                     {
-                        foreach (var y in x.GeODinClass.UGL_ObjectGroundDescription.UGL_Boreholes.UGL_Borehole)
+                        foreach (var borehole in groundDescription.GeODinClass.UGL_ObjectGroundDescription.UGL_Boreholes.UGL_Borehole)
                         {
-                            foreach (var z in y.UGL_SampleData.UGL_Samples.UGL_Sample)
+                            foreach (var uglSample in borehole.UGL_SampleData.UGL_Samples.UGL_Sample)
                             {
-                                if (string.IsNullOrEmpty(z.INVID) && !string.IsNullOrEmpty(z.SampleGUID))
+                                if (string.IsNullOrEmpty(uglSample.INVID) && !string.IsNullOrEmpty(uglSample.SampleGUID))
                                 {
-                                    foreach (var s in v.Samples)
+                                    foreach (var sample in geODinObject.Samples)
                                     {
-                                        if (z.SampleGUID.Equals(s.GetValue("GEODINGUID")))
+                                        if (uglSample.SampleGUID.Equals(sample.GetValue("GEODINGUID")))
                                         {
-                                            z.INVID = string.Format("{0}{1:D4}{2}{3:D3}", this.PRJ_ID, v.LOCID, InvZasse, s.SERNO);
+                                            uglSample.INVID = string.Format("{0}{1:D4}{2}{3:D3}", this.PRJ_ID, geODinObject.LOCID, investigationType, sample.SERNO);
                                             break;
                                         }
                                     }
