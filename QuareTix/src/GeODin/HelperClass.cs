@@ -219,7 +219,7 @@ namespace QuareTix.GeODin
             int iFac = Text.Length - 1;
             foreach (Byte b in System.Text.Encoding.ASCII.GetBytes(Text))
             {
-                result += b * (ulong)Math.Pow(10, (double)iFac--);
+                result += b * (ulong)Math.Pow(10, iFac--);
             }
             //Split to 6 digits
             var res = EqualParts(result.ToString(CultureInfo.InvariantCulture));
