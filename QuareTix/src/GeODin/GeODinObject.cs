@@ -639,15 +639,15 @@ namespace QuareTix.GeODin
             // Measurement must not be null, because DATTYPE is read before any check. Measurement
             // types are unique by DATTYPE: a second one with the same DATTYPE is merged into the
             // existing entry instead of being added.
-            var ItemExists = FindExistingMeasurement(Measurement.DATTYPE);
+            var existingMeasurement = FindExistingMeasurement(Measurement.DATTYPE);
 
-            if (ItemExists == null)
+            if (existingMeasurement == null)
             {//Add new Measurement type
                 Measurements.Add(Measurement);
             }
             else
             {//Update the measurement
-                ItemExists.UpdateMeasurement(Measurement);
+                existingMeasurement.UpdateMeasurement(Measurement);
             }
         }
 
