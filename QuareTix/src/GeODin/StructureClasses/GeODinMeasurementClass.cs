@@ -23,16 +23,16 @@ namespace QuareTix.GeODin.StructureClasses
                 // Rolls the field statuses up into one: any Changed or any mix gives Changed, so
                 // {New, Unchanged} counts as Changed. With no fields the list is empty and the
                 // result is Unchanged.
-                List<ImportStatus> Status = GeneralData.Select(x => x.FieldStatus).Distinct().ToList();
-                if (Status.Contains(ImportStatus.Changed) || Status.Count > 1)
+                List<ImportStatus> statusValues = GeneralData.Select(x => x.FieldStatus).Distinct().ToList();
+                if (statusValues.Contains(ImportStatus.Changed) || statusValues.Count > 1)
                 {
                     return ImportStatus.Changed;
                 }
-                else if (Status.Count == 1 && Status[0] == ImportStatus.Deleted)
+                else if (statusValues.Count == 1 && statusValues[0] == ImportStatus.Deleted)
                 {
                     return ImportStatus.Deleted;
                 }
-                else if (Status.Count == 1 && Status[0] == ImportStatus.New)
+                else if (statusValues.Count == 1 && statusValues[0] == ImportStatus.New)
                 {
                     return ImportStatus.New;
                 }
