@@ -46,9 +46,8 @@ namespace GeODinPluginEngine
             // The host answers by setting args.ReturnValue inside its handler. With no subscriber
             // the handler is skipped and null comes back, which callers must handle.
             this.SystemData?.Invoke(this, args);
-            string result = args.ReturnValue;
 
-            return (result);
+            return args.ReturnValue;
         }
 
         /// <summary>
@@ -65,9 +64,8 @@ namespace GeODinPluginEngine
             };
 
             this.SystemData?.Invoke(this, args);
-            string result = args.ReturnValue;
 
-            return (result);
+            return args.ReturnValue;
         }
 
 
@@ -82,8 +80,7 @@ namespace GeODinPluginEngine
                 string json = SendSystemData(name, function);
                 // A null answer is turned into "{}", so T is built with default members instead of
                 // failing on a null string.
-                T ret = Newtonsoft.Json.JsonConvert.DeserializeObject<T>(json ?? "{}");
-                return ret;
+                return Newtonsoft.Json.JsonConvert.DeserializeObject<T>(json ?? "{}");
             }
             catch
             {
@@ -96,8 +93,7 @@ namespace GeODinPluginEngine
             try
             {
                 string json = SendSystemData(name, function, parameters);
-                T ret = Newtonsoft.Json.JsonConvert.DeserializeObject<T>(json ?? "{}");
-                return ret;
+                return Newtonsoft.Json.JsonConvert.DeserializeObject<T>(json ?? "{}");
             }
             catch
             {
@@ -107,8 +103,7 @@ namespace GeODinPluginEngine
 
         public StartupInformation StartupInformation()
         {
-            StartupInformation startup_infos = GetGeODinData<StartupInformation>("RequestData", "StartupInformation");
-            return startup_infos;
+            return GetGeODinData<StartupInformation>("RequestData", "StartupInformation");
         }
 
         public GeODinDictionary.TGClass_DictionaryRegistration GetGeODinDictionaries()
@@ -118,8 +113,7 @@ namespace GeODinPluginEngine
                 string json = SendSystemData("RequestData", "Dictionary");
                 // Dictionary answers go through GeODinJSONObject.GetTGClassData instead of
                 // JsonConvert, unlike the generic getters.
-                GeODinDictionary.TGClass_DictionaryRegistration ret = GeODinJSONObject.GetTGClassData<GeODinDictionary.TGClass_DictionaryRegistration>(json ?? "{}");
-                return (ret);
+                return GeODinJSONObject.GetTGClassData<GeODinDictionary.TGClass_DictionaryRegistration>(json ?? "{}");
             }
             catch
             {
@@ -138,8 +132,7 @@ namespace GeODinPluginEngine
                 });
 
 
-                GeODinDictionary.TGClass_Dictionary ret = GeODinJSONObject.GetTGClassData<GeODinDictionary.TGClass_Dictionary>(json ?? "{}");
-                return (ret);
+                return GeODinJSONObject.GetTGClassData<GeODinDictionary.TGClass_Dictionary>(json ?? "{}");
             }
             catch
             {
@@ -228,8 +221,7 @@ namespace GeODinPluginEngine
                     throw (new Exception(ar.SystemDataActionResult.ResultMessage));
                 }
 
-                TGClass_MeasurementDataTypes ret = GeODinJSONObject.GetTGClassData<TGClass_MeasurementDataTypes>(result);
-                return ret;
+                return GeODinJSONObject.GetTGClassData<TGClass_MeasurementDataTypes>(result);
             }
             catch
             {
@@ -267,8 +259,7 @@ namespace GeODinPluginEngine
 
                 // There is no null check here, unlike the other requests; a null answer goes
                 // straight to JsonConvert.
-                ObjectTypeTables retValue = Newtonsoft.Json.JsonConvert.DeserializeObject<ObjectTypeTables>(result);
-                return retValue;
+                return Newtonsoft.Json.JsonConvert.DeserializeObject<ObjectTypeTables>(result);
             }
             catch (Exception ex)
             {
