@@ -524,18 +524,18 @@ namespace ExportGeODinML.Pages
 
                         try
                         {
-                            foreach (var specialFeatures in geodinobject.SpecialFeatures)
+                            foreach (var specialFeature in geodinobject.SpecialFeatures)
                             {
 
-                                string text = string.Format("{0} - {1} ({2}, {3})", specialFeatures.ELBEG, specialFeatures.ELEND, specialFeatures.ELCODE, specialFeatures.ELTYP);
+                                string text = string.Format("{0} - {1} ({2}, {3})", specialFeature.ELBEG, specialFeature.ELEND, specialFeature.ELCODE, specialFeature.ELTYP);
 
-                                TreeViewItem SpecialFeaturesItemItem = new TreeViewItem()
+                                TreeViewItem SpecialFeatureItem = new TreeViewItem()
                                 {
                                     Header = text,
                                     IsExpanded = true,
                                 };
 
-                                SpecialFeaturesItem.Items.Add(SpecialFeaturesItemItem);
+                                SpecialFeaturesItem.Items.Add(SpecialFeatureItem);
                             }
                         }
                         catch (Exception ex)
@@ -635,13 +635,13 @@ namespace ExportGeODinML.Pages
                             // above guarantees that index 0 exists.
                             string text = string.Format("Type {0}", geodinobject.GroundDescriptions[0].DType);
 
-                            TreeViewItem DataSequencesItem = new TreeViewItem()
+                            TreeViewItem GroundDescriptionItem = new TreeViewItem()
                             {
                                 Header = text,
                                 IsExpanded = true,
                             };
 
-                            GroundDescriptionsItem.Items.Add(DataSequencesItem);
+                            GroundDescriptionsItem.Items.Add(GroundDescriptionItem);
                         }
                         catch (Exception ex)
                         {
