@@ -562,8 +562,7 @@ namespace ExportGeODinML.Pages
                             {
                                 // Null values are skipped and the remaining values are joined with
                                 // ", ", in GeneralData order.
-                                var text1 = string.Join(", ", waterlevel.GeneralData.Where(elem => elem.FieldValue != null).Select(elem => elem.FieldValue));
-                                string text = string.Format("{0}", text1);
+                                string text = string.Join(", ", waterlevel.GeneralData.Where(elem => elem.FieldValue != null).Select(elem => elem.FieldValue));
 
                                 TreeViewItem WaterLevelItem = new TreeViewItem()
                                 {
