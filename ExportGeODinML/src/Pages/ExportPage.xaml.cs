@@ -524,18 +524,18 @@ namespace ExportGeODinML.Pages
 
                         try
                         {
-                            foreach (var specialFeatures in geodinobject.SpecialFeatures)
+                            foreach (var specialFeature in geodinobject.SpecialFeatures)
                             {
 
-                                string text = string.Format("{0} - {1} ({2}, {3})", specialFeatures.ELBEG, specialFeatures.ELEND, specialFeatures.ELCODE, specialFeatures.ELTYP);
+                                string text = string.Format("{0} - {1} ({2}, {3})", specialFeature.ELBEG, specialFeature.ELEND, specialFeature.ELCODE, specialFeature.ELTYP);
 
-                                TreeViewItem SpecialFeaturesItemItem = new TreeViewItem()
+                                TreeViewItem SpecialFeatureItem = new TreeViewItem()
                                 {
                                     Header = text,
                                     IsExpanded = true,
                                 };
 
-                                SpecialFeaturesItem.Items.Add(SpecialFeaturesItemItem);
+                                SpecialFeaturesItem.Items.Add(SpecialFeatureItem);
                             }
                         }
                         catch (Exception ex)
@@ -562,8 +562,7 @@ namespace ExportGeODinML.Pages
                             {
                                 // Null values are skipped and the remaining values are joined with
                                 // ", ", in GeneralData order.
-                                var text1 = string.Join(", ", waterlevel.GeneralData.Where(elem => elem.FieldValue != null).Select(elem => elem.FieldValue));
-                                string text = string.Format("{0}", text1);
+                                string text = string.Join(", ", waterlevel.GeneralData.Where(elem => elem.FieldValue != null).Select(elem => elem.FieldValue));
 
                                 TreeViewItem WaterLevelItem = new TreeViewItem()
                                 {
@@ -635,13 +634,13 @@ namespace ExportGeODinML.Pages
                             // above guarantees that index 0 exists.
                             string text = string.Format("Type {0}", geodinobject.GroundDescriptions[0].DType);
 
-                            TreeViewItem DataSequencesItem = new TreeViewItem()
+                            TreeViewItem GroundDescriptionItem = new TreeViewItem()
                             {
                                 Header = text,
                                 IsExpanded = true,
                             };
 
-                            GroundDescriptionsItem.Items.Add(DataSequencesItem);
+                            GroundDescriptionsItem.Items.Add(GroundDescriptionItem);
                         }
                         catch (Exception ex)
                         {
