@@ -67,11 +67,11 @@ namespace ExportGeODinML
                 // an earlier load are cleared before the pages are used again.
                 ConfigurationModel.ProjectsPage.ProjectRows.Clear();
 
-                // tables page
+                // objects page
                 ConfigurationModel.ObjectsPage.ParentControl = this;
                 ConfigurationModel.ObjectsPage.ObjectRows.Clear();
 
-                // table templates page
+                // tables page
                 ConfigurationModel.TablesPage.ParentControl = this;
                 ConfigurationModel.TablesPage.TableRows.Clear();
 
