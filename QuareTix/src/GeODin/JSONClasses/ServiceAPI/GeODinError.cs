@@ -3,7 +3,7 @@ using Newtonsoft.Json;
 namespace QuareTix.GeODin.JSONClasses.ServiceAPI
 {
     /// <summary>
-    /// The same envelope under the key jSONGeODinError, as the GeODin service answers an error.
+    /// The same envelope as ElriMexError, under the key jSONGeODinError, as the GeODin service answers an error.
     /// </summary>
     public class GeODinError
     {
